@@ -1,0 +1,14 @@
+using LogicModule.Nodes.Helpers;
+using LogicModule.ObjectModel;
+namespace Selsatia.Logic.NoteNodes
+{
+    public class NoteNode : LogicNodeBase
+    {
+        public NoteNode(INodeContext context)
+            : base(context)
+        {
+            context.ThrowIfNull("context");
+            this.context = context;
+        }
+    }
+}

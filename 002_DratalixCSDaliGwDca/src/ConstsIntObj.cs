@@ -1,0 +1,13 @@
+namespace Dratalix.CS.DaliGwDca 
+{
+
+	/// <summary>
+	/// Holds no members.
+	/// </summary>
+	public class ConstsIntObj
+	{
+		public ConstsIntObj()
+		{
+		}
+	}
+}

@@ -1,0 +1,10 @@
+namespace Dratalix.CS.DaliGwDca {
+   /// <summary>
+   /// Unknown is zero, so a default field reads as Unknown.
+   /// </summary>
+   public enum EnumDevicesCacheState {
+      Unknown = 0,
+      Loading,
+      Loaded
+   }
+}

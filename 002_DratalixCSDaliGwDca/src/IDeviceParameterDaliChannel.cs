@@ -1,0 +1,11 @@
+namespace Dratalix.CS.DaliGwDca
+{
+    /// <summary>
+    /// One DALI channel as set in the device parameters.
+    /// </summary>
+    public interface IDeviceParameterDaliChannel : ICanFireDebugMsgEvent
+    {
+        EnumDaliChannelType ChannelType { get; }
+        byte Number { get; }
+    }
+}
