@@ -4,6 +4,8 @@ namespace Selsatia.Logic.NoteNodes
 {
     public class NoteNode : LogicNodeBase
     {
+        private readonly INodeContext context;
+
         public NoteNode(INodeContext context)
             : base(context)
         {

@@ -132,7 +132,7 @@ namespace Selsatia.Logic.MultiNodes
 
                group.Add("values", values);
 
-               if (badge.BadgeType != BadgeTypes.None)
+               if (badge.BadgeType != CounterBadge.Type.None)
                {
                     var b = new JObject
                     {

@@ -878,7 +878,7 @@ namespace Selsatia.Logic.MultiNodes
             foreach (var g in groups)
             {
                 var grp = g["group"];
-                if (grp != null && !grp.IsNull() && grp.HasValues)
+                if (grp != null && grp.Type != JTokenType.Null && grp.HasValues)
                 {
                     elements.AddRange(this.GetGroupUi(grp.ToObject<JObject>(), categoryId));
                 }
