@@ -1,0 +1,44 @@
+// Stand-in for ETS's SDK (Knx.Ets.Common.Types.PropType): KNX property data types (PDT) with
+// their standard codes and element sizes.
+using System;
+
+namespace Knx.Ets.Common.Types
+{
+   public enum PropType
+   {
+      PDT_UNSIGNED_CHAR = 0x02,
+      PDT_UNSIGNED_INT  = 0x04,
+      PDT_GENERIC_01    = 0x11,
+      PDT_GENERIC_02    = 0x12,
+      PDT_GENERIC_03    = 0x13,
+      PDT_GENERIC_04    = 0x14,
+      PDT_GENERIC_06    = 0x16,
+      PDT_GENERIC_08    = 0x18,
+      PDT_GENERIC_10    = 0x1A,
+      PDT_VERSION       = 0x30
+   }
+
+   public static class PropTypeExtensions
+   {
+      /// <summary>
+      /// Bytes of one element of the type.
+      /// </summary>
+      public static int GetElementSize(this PropType _eType)
+      {
+         switch (_eType)
+         {
+            case PropType.PDT_UNSIGNED_CHAR: return 1;
+            case PropType.PDT_UNSIGNED_INT:  return 2;
+            case PropType.PDT_VERSION:       return 2;
+            case PropType.PDT_GENERIC_01:    return 1;
+            case PropType.PDT_GENERIC_02:    return 2;
+            case PropType.PDT_GENERIC_03:    return 3;
+            case PropType.PDT_GENERIC_04:    return 4;
+            case PropType.PDT_GENERIC_06:    return 6;
+            case PropType.PDT_GENERIC_08:    return 8;
+            case PropType.PDT_GENERIC_10:    return 10;
+            default: throw new ArgumentOutOfRangeException(nameof(_eType), _eType, "Unknown property data type");
+         }
+      }
+   }
+}
