@@ -1,4 +1,3 @@
-using Dratalix.CS.Ets.Sdk;
 using Dratalix.CS.DaliGwDca.Properties;
 
 namespace Dratalix.CS.DaliGwDca

@@ -2,11 +2,6 @@ using System;
 
 using Dratalix.Knx.Ets.Common.Types;
 using Dratalix.Knx.Ets.Common.Types.Enumerations;
-using Dratalix.Knx.Ets.Common.Types.Enumerations.DOM.Knx._2012.Type1107;
-using Dratalix.Knx.Ets.Sdk.Common;
-using Dratalix.Knx.Ets.Sdk.Enumerations.ConfigurationBroker;
-using Dratalix.Knx.Ets.Sdk.ExceptionHandling;
-using Dratalix.Knx.Ets.Sdk.ExtensionMethods;
 using Dratalix.Knx.Ets.Sdk.Network;
 using KNX.DalGwDca.VM.Interfaces;
 using VM.CS.DaliGwDca.PropertiesOfDeviceObject;

@@ -1,13 +1,8 @@
 using System;
 using System.IO;
-using Dratalix.Knx.Ets.Common.Resources;
 using Dratalix.Knx.Ets.Common.Types;
 using Dratalix.Knx.Ets.Common.Types.Enumerations;
-using Dratalix.Knx.Ets.Sdk.ExceptionHandling;
-using Dratalix.Knx.Ets.Sdk.ExtensionMethods;
 using Dratalix.Knx.Ets.Sdk.Network;
-using Dratalix.Knx.Ets.Sdk.Network.DataObjects;
-using Dratalix.Knx.Ets.Sdk.Network.KnxDevice;
 using Dratalix.Windows.Communication.Serial;
 
 namespace Dratalix.CS.DaliGwDca

@@ -11,7 +11,6 @@ using System.Windows;
 using System.Windows.Controls;
 using Dratalix.CS.Base.Pattern;
 using Dratalix.CS.KnxEtsAppLibrary;
-using Knx.Ets.Common.Resources.DynamicStrings;
 using Knx.Ets.Sdk;
 using Knx.Ets.Sdk.AddIns.AddInViews;
 using Dratalix.Knx.Ets.Sdk.Project;

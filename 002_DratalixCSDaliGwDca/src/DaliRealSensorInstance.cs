@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Dratalix.CS.Ets.Sdk;
 using Dratalix.CS.DaliGwDca.Helper;
 using Dratalix.CS.DaliGwDca.Properties;
 

@@ -1,5 +1,4 @@
 using System;
-using Dratalix.CS.Ets.Sdk;
 using Dratalix.CS.DaliGwDca.Helper;
 using Dratalix.CS.DaliGwDca.Properties;
 

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Dratalix.CS.Ets.Sdk;
 using Dratalix.CS.DaliGwDca.Helper;
 using Dratalix.CS.DaliGwDca.Properties;
 

@@ -1,4 +1,3 @@
-using Dratalix.CS.Ets.Sdk;
 using Dratalix.CS.DaliGwDca.Helper;
 using Dratalix.CS.DaliGwDca.Properties;
 
