@@ -8,8 +8,6 @@ using Dratalix.Knx.Ets.Sdk.Enumerations.ConfigurationBroker;
 using Dratalix.Knx.Ets.Sdk.ExceptionHandling;
 using Dratalix.Knx.Ets.Sdk.ExtensionMethods;
 using Dratalix.Knx.Ets.Sdk.Network;
-using KNX.DalGwDca.VM.Interfaces;
-using VM.CS.DaliGwDca.PropertiesOfDeviceObject;
 
 namespace Dratalix.CS.DaliGwDca
 {

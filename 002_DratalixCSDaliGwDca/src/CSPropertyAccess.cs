@@ -8,7 +8,6 @@ using Dratalix.Knx.Ets.Sdk.ExtensionMethods;
 using Dratalix.Knx.Ets.Sdk.Network;
 using Dratalix.Knx.Ets.Sdk.Network.DataObjects;
 using Dratalix.Knx.Ets.Sdk.Network.KnxDevice;
-using Dratalix.Windows.Communication.Serial;
 
 namespace Dratalix.CS.DaliGwDca
 {

@@ -2,13 +2,11 @@ using System;
 using Dratalix.Knx.Ets.Common.Resources;
 using Dratalix.Knx.Ets.Sdk.Network;
 
-using VM.CS.DaliGwDca.PropertiesOfDeviceObject;
 using Dratalix.Knx.Ets.Common.Configuration;
 using Dratalix.Knx.Ets.Common.Types;
 using Dratalix.Knx.Ets.Common.Types.Enumerations;
 using Dratalix.Knx.Ets.Sdk.ExceptionHandling;
 using Dratalix.Knx.Ets.Sdk.ExtensionMethods;
-using Dratalix.Windows.Communication.Serial;
 
 namespace Dratalix.CS.DaliGwDca
 {

@@ -1,6 +1,5 @@
 using System;
 
-using Dratalix.CS.KnxEtsAppLibrary;
 
 namespace Dratalix.CS.DaliGwDca
 {

@@ -1,4 +1,3 @@
-using Dratalix.CS.KnxEtsAppLibrary;
 using Dratalix.CS.DaliGwDca.Exceptions;
 
 namespace Dratalix.CS.DaliGwDca

@@ -1,6 +1,5 @@
 using System;
 
-using Dratalix.CS.KnxEtsAppLibrary;
 using Dratalix.CS.DaliGwDca.Exceptions;
 
 namespace Dratalix.CS.DaliGwDca

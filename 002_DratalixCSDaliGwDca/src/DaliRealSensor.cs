@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 
-using Mvvm.Framework;
 
 namespace Dratalix.CS.DaliGwDca
 {

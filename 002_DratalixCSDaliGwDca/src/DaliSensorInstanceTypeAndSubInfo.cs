@@ -1,4 +1,3 @@
-using Mvvm.Framework;
 
 namespace Dratalix.CS.DaliGwDca
 {

@@ -1,7 +1,6 @@
 using System;
 
 using Mvvm.Framework;
-using Dratalix.CS.KnxEtsAppLibrary;
 
 namespace Dratalix.CS.DaliGwDca
 {

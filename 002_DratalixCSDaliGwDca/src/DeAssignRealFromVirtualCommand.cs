@@ -1,5 +1,4 @@
 using System;
-using Dratalix.CS.KnxEtsAppLibrary;
 
 namespace Dratalix.CS.DaliGwDca
 {

@@ -1,8 +1,6 @@
 using Dratalix.CS.DaliGwDca.Events;
-using Mvvm.Framework;
 using Dratalix.Knx.Ets.Sdk.Project;
 using Knx.Ets.Sdk;
-using Mvvm.Framework.Main;
 using System.Collections.Generic;
 
 namespace Dratalix.CS.DaliGwDca

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Dratalix.CS.DaliGwDca.Events;
 using Dratalix.Knx.Ets.Sdk.Project;
 using Knx.Ets.Sdk;
-using Mvvm.Framework.Main;
 
 namespace Dratalix.CS.DaliGwDca
 {

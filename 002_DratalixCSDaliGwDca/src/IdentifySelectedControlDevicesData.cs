@@ -1,7 +1,5 @@
 using System;
-using Dratalix.Windows.Communication.Serial;
 
-using KNX.DalGwDca.VM.Interfaces.Dali;
 
 namespace Dratalix.CS.DaliGwDca
 {

@@ -1,9 +1,7 @@
 using Dratalix.CS.DaliGwDca.Events;
 using Dratalix.CS.DaliGwDca.Exceptions;
 using Dratalix.CS.DaliGwDca.Properties;
-using Dratalix.CS.Exceptions;
 using Dratalix.CS.KnxEtsAppLibrary.MessageBoxes;
-using Dratalix.CS.KnxEtsAppLibrary.Utilities;
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;

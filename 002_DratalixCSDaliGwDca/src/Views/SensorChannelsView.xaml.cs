@@ -13,7 +13,6 @@ using Dratalix.CS.Controls;
 using Dratalix.CS.DaliGwDca.Events;
 using Dratalix.CS.DaliGwDca.Helper;
 using Dratalix.CS.DaliGwDca.Properties;
-using Dratalix.CS.Selsatia.ProductLib.Customizing.DaliGwDca;
 #endregion
 
 namespace Dratalix.CS.DaliGwDca.Views

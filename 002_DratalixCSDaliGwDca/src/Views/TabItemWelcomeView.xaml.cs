@@ -6,7 +6,6 @@
  * subscribers decide how the view actually changes. Until Init runs, no labels are set and no
  * button does anything. Dispose detaches the same handlers that Init attached.
  */
-using Dratalix.CS.DaliGwDca.DPA.BCUs.TypeBCU1.zTypeBCU1.zTypeBCU1_RAM_ROM;
 using Dratalix.CS.DaliGwDca.Events;
 using System;
 using System.Diagnostics;

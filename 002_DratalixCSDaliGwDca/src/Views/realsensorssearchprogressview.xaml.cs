@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
 
-using Selsatia.CS.DaliGwRestApi.DaliGwRestApi;
 
 using Dratalix.CS.DaliGwDca;
 
