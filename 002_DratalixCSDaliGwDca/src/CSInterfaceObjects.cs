@@ -3,8 +3,6 @@ using System;
 using Dratalix.Knx.Ets.Common.Types;
 using Dratalix.Knx.Ets.Common.Types.Enumerations;
 using Dratalix.Knx.Ets.Sdk.Network;
-using KNX.DalGwDca.VM.Interfaces;
-using VM.CS.DaliGwDca.PropertiesOfDeviceObject;
 
 namespace Dratalix.CS.DaliGwDca
 {

@@ -3,7 +3,6 @@ using System.IO;
 using Dratalix.Knx.Ets.Common.Types;
 using Dratalix.Knx.Ets.Common.Types.Enumerations;
 using Dratalix.Knx.Ets.Sdk.Network;
-using Dratalix.Windows.Communication.Serial;
 
 namespace Dratalix.CS.DaliGwDca
 {

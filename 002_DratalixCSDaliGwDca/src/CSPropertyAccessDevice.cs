@@ -1,10 +1,8 @@
 using System;
 using Dratalix.Knx.Ets.Sdk.Network;
 
-using VM.CS.DaliGwDca.PropertiesOfDeviceObject;
 using Dratalix.Knx.Ets.Common.Types;
 using Dratalix.Knx.Ets.Common.Types.Enumerations;
-using Dratalix.Windows.Communication.Serial;
 
 namespace Dratalix.CS.DaliGwDca
 {

@@ -1,7 +1,6 @@
 using Dratalix.CS.Base.Pattern;
 using Dratalix.CS.DaliGwDca.Events;
 using Dratalix.CS.DaliGwDca.Exceptions;
-using Dratalix.CS.Exceptions;
 using Dratalix.Knx.Ets.Sdk.Network;
 using System;
 using System.Collections.Generic;
