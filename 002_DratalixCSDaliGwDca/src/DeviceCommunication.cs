@@ -1,7 +1,6 @@
 using Dratalix.CS.Base.Pattern;
 using Dratalix.CS.DaliGwDca.Events;
 using Dratalix.CS.DaliGwDca.Exceptions;
-using Dratalix.CS.Exceptions;
 using Dratalix.Knx.Ets.Sdk.Network;
 using Dratalix.Knx.Ets.SdkAccess.Network.AddrTab;
 using Dratalix.Knx.Ets.SdkAccess.Network.Search;

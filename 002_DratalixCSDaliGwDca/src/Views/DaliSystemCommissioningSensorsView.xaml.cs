@@ -1,7 +1,6 @@
 using Dratalix.CS.DaliGwDca.Events;
 using Dratalix.CS.DaliGwDca.Exceptions;
 using Dratalix.CS.DaliGwDca.Properties;
-using Dratalix.CS.Exceptions;
 using Dratalix.CS.KnxEtsAppLibrary.MessageBoxes;
 using Dratalix.CS.KnxEtsAppLibrary.Utilities;
 using System;
