@@ -124,8 +124,8 @@ namespace Dratalix.CS.DaliGwDca
                                                sActualVersion),
                                 sCaption,
                                 FileVersionInfo.GetVersionInfo(GetType().Assembly.Location).ProductName,
-                                MessageBoxes.MessageBoxButton.OK,
-                                MessageBoxes.MessageBoxImage.Information );
+                                KnxEtsAppLibrary.MessageBoxes.MessageBoxButton.OK,
+                                KnxEtsAppLibrary.MessageBoxes.MessageBoxImage.Information );
          }
       }
 
