@@ -160,7 +160,7 @@ namespace Dratalix.CS.DaliGwDca
 		{
 		}
 
-		public CSInterfaceObjectDevice(ushort _wVersion, ushort _wManufacturerId, byte[] _baHardwareType, byte[] _baSerialNumber, byte[] _baSwVersion, ushort _wSchemaVersion) : this(EnumbLoadState.LoadedWithIndividualAddress, _wVersion, _wManufacturerId, _baHardwareType, _baSerialNumber, _baSwVersion, _wSchemaVersion)
+		public CSInterfaceObjectDevice(ushort _wVersion, ushort _wManufacturerId, byte[] _baHardwareType, byte[] _baSerialNumber, byte[] _baSwVersion, ushort _wSchemaVersion) : this(EnumbLoadState.Loaded, _wVersion, _wManufacturerId, _baHardwareType, _baSerialNumber, _baSwVersion, _wSchemaVersion)
 		{
 		}
 

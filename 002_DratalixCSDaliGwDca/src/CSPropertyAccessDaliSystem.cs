@@ -450,7 +450,7 @@ namespace Dratalix.CS.DaliGwDca
         {
             switch (_eChannelType)
             {
-                case EnumChannelType.KnxSceneControlledOutputChannel:
+                case EnumChannelType.DaliGroup:
                     if (_bChannelNumber < 0x01 || _bChannelNumber > 32) throw new ArgumentOutOfRangeException(
                         string.Format("Argument is out of range. [{0} = {1}]", "_bChannelNumber", _bChannelNumber));
                     break;
@@ -1250,7 +1250,7 @@ namespace Dratalix.CS.DaliGwDca
                     // An unknown placeholder is added instead of dropping the byte, so the list
                     // length always equals the number of input bytes.
                     _log.Warning(ex.Message);
-                    lstControlDeviceInstanceTypes.Add(EnumDaliSensorInstanceType.UnknownInstanceType);
+                    lstControlDeviceInstanceTypes.Add(EnumDaliSensorInstanceType.itNotSupported);
                 }
             }
             return lstControlDeviceInstanceTypes;

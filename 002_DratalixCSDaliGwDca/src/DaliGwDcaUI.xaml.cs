@@ -26,7 +26,7 @@ namespace Dratalix.CS.DaliGwDca
 
         private readonly string sINITIAL_DIRECTORY = System.IO.Path.Combine(System.Environment.GetFolderPath(Environment.SpecialFolder.Personal), "DaliGwDca");
 
-        private Log.ILogger m_log;
+        private ILogger m_log;
         private IProject m_project;
 
         private IEtsInfo m_etsInfo;
@@ -96,7 +96,7 @@ namespace Dratalix.CS.DaliGwDca
         /// second bus are attached later through the public Init methods. Until then their fields
         /// stay null, and every check that depends on them tests for null.
         /// </summary>
-        public DaliGwDcaUI(Log.ILogger _log,
+        public DaliGwDcaUI(ILogger _log,
                             IEtsInfo _etsInfo,
                             IProject _project,
                             IDatabaseManager _databaseManager,
@@ -1203,7 +1203,7 @@ namespace Dratalix.CS.DaliGwDca
 
             Controls.StateControls.EnumErrorState eErrorState = Helper.ViewModelsHelper.GetErrorStateFromDatabase(m_databaseManager);
 
-            if (eErrorState != Controls.StateControls.EnumErrorState.Ok)
+            if (eErrorState != Controls.StateControls.EnumErrorState.NoError)
             {
                 fRetVal = true;
 

@@ -221,7 +221,7 @@ namespace Dratalix.CS.DaliGwDca
     {
       // A generic type needs both the pushbutton type and the flag in the sub-info; a null
       // sub-info never counts as generic.
-      return (_eDaliSensorInstanceType == EnumDaliSensorInstanceType.itPushbutton &&
+      return (_eDaliSensorInstanceType == EnumDaliSensorInstanceType.itPushButton &&
               _subInfo != null && _subInfo.IsGenericDratalix);
     }
 
@@ -232,7 +232,7 @@ namespace Dratalix.CS.DaliGwDca
       // A pushbutton counts as supported only in its generic form. Every other type counts as
       // supported unless it is NotSupported or Unused.
       if (GetHasGenericDratalixType() ||
-         (Type != EnumDaliSensorInstanceType.itPushbutton &&
+         (Type != EnumDaliSensorInstanceType.itPushButton &&
          Type != EnumDaliSensorInstanceType.itNotSupported &&
          Type != EnumDaliSensorInstanceType.itUnused))
       {

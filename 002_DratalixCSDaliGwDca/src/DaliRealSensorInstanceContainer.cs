@@ -235,7 +235,7 @@ namespace Dratalix.CS.DaliGwDca
 
       switch (_eType)
       {
-        case EnumDaliSensorInstanceType.itPushbutton:
+        case EnumDaliSensorInstanceType.itPushButton:
           {
             const Byte bGENERIC_DRATALIX_RESOLUTION = SubInformationOfDaliSensorInstanceType.bNO_SUBINFO;
             const Byte bGENERIC_DRATALIX_ADDITIONAL_INFO = SubInformationOfDaliSensorInstanceType.bFLAG_ADDITIONAL_INFO_DRATALIX;

@@ -682,7 +682,7 @@ namespace Dratalix.CS.DaliGwDca
 			string sName = HelperSensorsViews.DaliRealSensorInstanceName(_daliRealSensorInstance);
 
 			// Let us set the name to real DALI sensor instance name (default format)
-			_daliRealSensorInstance.Name = sName;
+			((IDaliBaseSensor)_daliRealSensorInstance).Name = sName;
 		}
 
 		/// <inheritdoc />

@@ -51,7 +51,7 @@ namespace Dratalix.CS.DaliGwDca
     #region Constructor and destructor
 
     public DaliSensorChannel()
-    : this(UInt32.MaxValue, string.Empty, EnumAppSensorType.astNotDefined, false)
+    : this(UInt32.MaxValue, string.Empty, EnumAppSensorType.stUnused, false)
     {
     }
 

@@ -948,7 +948,7 @@ namespace Dratalix.CS.DaliGwDca
 
                                 // This block is also entered with zero found devices when partial
                                 // commissioning is on, so the long addresses are still read.
-                                if ((nCountOfFoundDeviceDevices > 0) | fPartialCommissioning)
+                                if (!fSearchError && ((nCountOfFoundDeviceDevices > 0) | fPartialCommissioning))
                                 {
                                     // Read DALI EVG long addresses
                                     // ===================
@@ -1270,7 +1270,7 @@ namespace Dratalix.CS.DaliGwDca
                                     fSearchError = true;
                                 }
 
-                                if ((nCountOfFoundSensors > 0) | fPartialCommissioning)
+                                if (!fSearchError && ((nCountOfFoundSensors > 0) | fPartialCommissioning))
                                 {
                                     // Read DALI-2 control device AKA DALI-2 sensor long addresses
                                     // ===================
@@ -2315,7 +2315,7 @@ namespace Dratalix.CS.DaliGwDca
                 searchDataPrevious = searchData;
                 nCountResponses++;
             }
-            while (eFunctionState == EnumFunctionState.Idle && nCountSameDataPackager <= nMaxSameDataPackagesCount);
+            while (eFunctionState == EnumFunctionState.Active && nCountSameDataPackager <= nMaxSameDataPackagesCount);
 
             // Reaching the limit of unchanged reads throws instead of returning, so the caller
             // never sees partial counts from a stalled search.
@@ -2412,7 +2412,7 @@ namespace Dratalix.CS.DaliGwDca
                 searchDataPrevious = searchData;
                 nCountResponses++;
             }
-            while (eFunctionState == EnumFunctionState.Idle && nCountSameDataPackager <= nMaxSameDataPackagesCount);
+            while (eFunctionState == EnumFunctionState.Active && nCountSameDataPackager <= nMaxSameDataPackagesCount);
 
             if (nCountSameDataPackager >= nMaxSameDataPackagesCount)
             {

@@ -1165,55 +1165,55 @@ public class DocumentManager : DisposableBase, IDocumentManager, ICanFireDebugMs
       liContent.Add(new List<string>() { sShort, sLong });
 
       //States
-      sShort = HelperDevicesViews.DaliSingleDeviceTypesAsString(EnumDaliDeviceType.dtFluorescent, 255);
+      sShort = HelperDevicesViews.DaliSingleDeviceTypesAsString(EnumDaliDeviceType.DT0_FluorescentlampControlGear, 255);
       sLong = Properties.Resources.sDocTxtDeviceType0;
 
       liContent.Add(new List<string>() { sShort, sLong });
 
       //States
-      sShort = HelperDevicesViews.DaliSingleDeviceTypesAsString(EnumDaliDeviceType.dtIncandescent, 255);
+      sShort = HelperDevicesViews.DaliSingleDeviceTypesAsString(EnumDaliDeviceType.DT2_DischargeLlampControlGear, 255);
       sLong = Properties.Resources.sDocTxtDeviceType2;
 
       liContent.Add(new List<string>() { sShort, sLong });
 
       //States
-      sShort = HelperDevicesViews.DaliSingleDeviceTypesAsString(EnumDaliDeviceType.dtLowVoltageHalogen, 255);
+      sShort = HelperDevicesViews.DaliSingleDeviceTypesAsString(EnumDaliDeviceType.DT3_LowVoltageHalogenLampControlGear, 255);
       sLong = Properties.Resources.sDocTxtDeviceType3;
 
       liContent.Add(new List<string>() { sShort, sLong });
 
       //States
-      sShort = HelperDevicesViews.DaliSingleDeviceTypesAsString(EnumDaliDeviceType.dtSupplyVoltageController, 255);
+      sShort = HelperDevicesViews.DaliSingleDeviceTypesAsString(EnumDaliDeviceType.DT4_IncandescentLampDimmer, 255);
       sLong = Properties.Resources.sDocTxtDeviceType4;
 
       liContent.Add(new List<string>() { sShort, sLong });
 
       //States
-      sShort = HelperDevicesViews.DaliSingleDeviceTypesAsString(EnumDaliDeviceType.dtLed, 255);
+      sShort = HelperDevicesViews.DaliSingleDeviceTypesAsString(EnumDaliDeviceType.DT6_LED_LampControlGear, 255);
       sLong = Properties.Resources.sDocTxtDeviceType6;
 
       liContent.Add(new List<string>() { sShort, sLong });
 
       //States
-      sShort = HelperDevicesViews.DaliSingleDeviceTypesAsString(EnumDaliDeviceType.dtSwitching, 255);
+      sShort = HelperDevicesViews.DaliSingleDeviceTypesAsString(EnumDaliDeviceType.DT7_SwitchingControlGear, 255);
       sLong = Properties.Resources.sDocTxtDeviceType7;
 
       liContent.Add(new List<string>() { sShort, sLong });
 
       //States
-      sShort = HelperDevicesViews.DaliSingleDeviceTypesAsString(EnumDaliDeviceType.dtColourControlled, 0, String.Empty, true);
+      sShort = HelperDevicesViews.DaliSingleDeviceTypesAsString(EnumDaliDeviceType.DT8_ColourControlGear, 0, String.Empty, true);
       sLong = Properties.Resources.sDocTxtDeviceType8TW;
 
       liContent.Add(new List<string>() { sShort, sLong });
 
       //States
-      sShort = HelperDevicesViews.DaliSingleDeviceTypesAsString(EnumDaliDeviceType.dtColourControlled, 1, String.Empty, true);
+      sShort = HelperDevicesViews.DaliSingleDeviceTypesAsString(EnumDaliDeviceType.DT8_ColourControlGear, 1, String.Empty, true);
       sLong = Properties.Resources.sDocTxtDeviceType8RGB;
 
       liContent.Add(new List<string>() { sShort, sLong });
 
       //States
-      sShort = HelperDevicesViews.DaliSingleDeviceTypesAsString(EnumDaliDeviceType.dtColourControlled, 2, String.Empty, true);
+      sShort = HelperDevicesViews.DaliSingleDeviceTypesAsString(EnumDaliDeviceType.DT8_ColourControlGear, 2, String.Empty, true);
       sLong = Properties.Resources.sDocTxtDeviceType8RGBW;
 
       liContent.Add(new List<string>() { sShort, sLong });
@@ -1870,7 +1870,7 @@ public class DocumentManager : DisposableBase, IDocumentManager, ICanFireDebugMs
 
       #region get data
       List<IDaliRealDevice> liRealDevices = new List<IDaliRealDevice>();
-      liRealDevices = realDaliDeviceManager.GetEnumerableOfDaliRealDevicesMatch(null, EnumDaliDeviceState.dsNotAssigned).ToList();
+      liRealDevices = realDaliDeviceManager.GetEnumerableOfDaliRealDevicesMatch(null, EnumDaliDeviceState.dsNotAssigned, null).ToList();
       #endregion get data
 
       if (liRealDevices.Count == 0)
@@ -3318,7 +3318,7 @@ public class DocumentManager : DisposableBase, IDocumentManager, ICanFireDebugMs
       // Cutting starts only when the full text is at least as wide as the cell, while each
       // candidate needs a 2-unit gap. Text narrower than the cell by less than 2 units is
       // therefore kept whole.
-      if (size.Width >= unitColumnWidth.Value)
+      if (size.Width >= unitColumnWidth.Point)
       {
          int shTextLength = _sText.Length;
          bool fFits = false;
@@ -3329,7 +3329,7 @@ public class DocumentManager : DisposableBase, IDocumentManager, ICanFireDebugMs
             sTextTruncated = _sText.Substring(0, shTextLength) + "…";
             XSize sizeTruncated = gfx.MeasureString(sTextTruncated, xFont);
             // two pixel distance is needed
-            if ((sizeTruncated.Width + 2.0) < unitColumnWidth.Value)
+            if ((sizeTruncated.Width + 2.0) < unitColumnWidth.Point)
             {
                fFits = true;
             }

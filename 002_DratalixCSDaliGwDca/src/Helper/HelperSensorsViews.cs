@@ -795,17 +795,17 @@ namespace Dratalix.CS.DaliGwDca.Helper
 				case EnumDaliSensorAssignmentState.dasNotAssigned:
 					// The viewbox is assumed to be non-null. The tooltip is set on it directly, so
 					// a missing image resource surfaces here as an exception.
-					viewbox = _element.GetViewboxFromImageResources("ImgNotAssigned");
+					viewbox = HelperViews.GetViewboxFromImageResources(_element, "ImgNotAssigned");
 					viewbox.ToolTip = Properties.Resources.sToolTipSensorAssignmentStateNotAssigned;
 					break;
 				case EnumDaliSensorAssignmentState.dasPartiallyAssigned:
 					// Partially assigned shares the assigned image and differs only by its
 					// tooltip.
-					viewbox = _element.GetViewboxFromImageResources("ImgAssigned");
+					viewbox = HelperViews.GetViewboxFromImageResources(_element, "ImgAssigned");
 					viewbox.ToolTip = Properties.Resources.sToolTipSensorAssignmentStatePartiallyAssigned;
 					break;
 				case EnumDaliSensorAssignmentState.dasAssigned:
-					viewbox = _element.GetViewboxFromImageResources("ImgCommissioningStateCommissioned");
+					viewbox = HelperViews.GetViewboxFromImageResources(_element, "ImgCommissioningStateCommissioned");
 					viewbox.ToolTip = Properties.Resources.sToolTipSensorAssignmentStateAssigned;
 					break;
 				default:

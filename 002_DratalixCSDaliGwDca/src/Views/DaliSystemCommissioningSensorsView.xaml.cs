@@ -386,6 +386,7 @@ namespace Dratalix.CS.DaliGwDca.Views
 
 			this.m_actionDeAssignInstanceFromContainer = new DeAssignRealSensorInstanceFromContainerCommand(m_daliSensorAssignmentManager);
 			(m_actionDeAssignInstanceFromContainer as DeAssignRealSensorInstanceFromContainerCommand).CommandExecuted += OnDeAssignInstanceFromContainer_CommandExecuted;
+			RaisePropertyChanged(string.Empty); // the buttons' Command bindings read both commands again
 
 			this.m_cmdCallResetDaliSensors = new CallResetDaliSensorsCommand(m_gatewayFunctions, m_eDaliSystem, m_databaseManager, m_daliSensorAssignmentManager, m_daliRealSensorManager);
 			(m_cmdCallResetDaliSensors as CallResetDaliSensorsCommand).CommandExecuted += OnCallResetDaliSensors_CommandExecuted;

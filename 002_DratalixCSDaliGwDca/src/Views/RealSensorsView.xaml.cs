@@ -1012,7 +1012,7 @@ namespace Dratalix.CS.DaliGwDca.Views
       IDaliBaseSensor baseSensor = treeElementTag.Sensor;
 
       // A tag without a sensor is shown with the Undefined state image.
-      EnumDaliSensorAssignmentState eDaliSensorAssignmentState = EnumDaliSensorAssignmentState.Undefined;
+      EnumDaliSensorAssignmentState eDaliSensorAssignmentState = EnumDaliSensorAssignmentState.dasUnknown;
 
       if (baseSensor != null)
       {
@@ -1150,7 +1150,7 @@ namespace Dratalix.CS.DaliGwDca.Views
       // Only a call that becomes active marks identifying as active here; clearing the flag is
       // left to the sequence-end handler, so a single call ending does not stop the blinking
       // state.
-      if (e.FunctionType == EnumFunctionType.ftDaliSystem1 && 
+      if (e.FunctionType == (int)EnumGatewayFunctionType.DaliSystemDaliTest && 
           e.FunctionId == 80 && e.IsActive)
       {
         m_fIdentifyingOfSelectedDaliRealSensorsIsActive = true;
@@ -1173,7 +1173,7 @@ namespace Dratalix.CS.DaliGwDca.Views
 
       // Identifying ends when the whole function sequence reports inactive; then the flag is
       // cleared and every blink is stopped, whichever path started it.
-      if (e.FunctionType == EnumFunctionType.ftDaliSystem1 && 
+      if (e.FunctionType == (int)EnumGatewayFunctionType.DaliSystemDaliTest && 
           e.FunctionId == 80)
       {
         bool  fIsActive = e.IsActive;

@@ -1205,7 +1205,7 @@ namespace Dratalix.CS.DaliGwDca.Views
         {
             IDaliBaseSensor sensor = (_tvi.Tag as SensorChannelsTreeElementTag).Sensor;
             // A tag without a sensor is shown in the UnKnown assignment state.
-            EnumDaliSensorAssignmentState sensorAssignmentState = sensor != null ? sensor.AssignmentState : EnumDaliSensorAssignmentState.UnKnown;
+            EnumDaliSensorAssignmentState sensorAssignmentState = sensor != null ? sensor.AssignmentState : EnumDaliSensorAssignmentState.dasUnknown;
 
             Viewbox vboxViewbox;
 

@@ -1246,9 +1246,9 @@ namespace Dratalix.CS.DaliGwDca.Views
 
             // A tag without a device is shown with the NotAvailable and default commissioning
             // states.
-            EnumDaliDeviceState enState = bdDevice == null ? EnumDaliDeviceState.NotAvailable : bdDevice.State;
+            EnumDaliDeviceState enState = bdDevice == null ? EnumDaliDeviceState.dsUnknown : bdDevice.State;
             EnumDaliDeviceCommissioningState enCommissioningState = bdDevice == null ?
-                EnumDaliDeviceCommissioningState.IsDefaultState : bdDevice.CommissioningState;
+                EnumDaliDeviceCommissioningState.dcsNotCommissioned : bdDevice.CommissioningState;
 
             bool fAnimateStateImage = false;
             Viewbox vbStateImage = HelperDevicesViews.GetViewboxFromDeviceStates(this, enState, enCommissioningState, out fAnimateStateImage);
