@@ -368,6 +368,7 @@ namespace Dratalix.CS.DaliGwDca
          if ((m_databaseManager == null) || (fNewDaliDeviceSelected))
          {
             m_databaseManager = new DatabaseManager(m_log, m_project, device);
+            m_databaseManager.Init();
          }
 
          bool fReInitAll = false;
