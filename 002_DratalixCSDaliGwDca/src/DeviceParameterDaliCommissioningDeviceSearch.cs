@@ -53,7 +53,7 @@ namespace Dratalix.CS.DaliGwDca
         private byte[] GetParameterValueRaw(uint _nParameterId, uint _nSize)
         {
             var _nParamID = GetParameterId(_nParameterId);
-            var _baReturn = Parameters.GetParameterValueRaw((int)_nSize, _nParamID);
+            var _baReturn = Parameters.GetParameterValueRaw(_nSize, _nParamID);
             if (_baReturn == null)
             {
                 throw new Exceptions.EtsDatabaseParameterExcpetion(_nParamID);

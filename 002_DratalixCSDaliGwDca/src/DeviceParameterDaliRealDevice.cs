@@ -169,7 +169,7 @@ namespace Dratalix.CS.DaliGwDca
     private List<EnumDaliDeviceType> GetDeviceTypes()  //Array of UInt08
     {
       UInt32 nParameterTypeId = GetParameterId(90112);
-      Byte[] baValue = Parameters.GetParameterValueRaw((int)DbConst.nSIZEOF_COMMISSIONING_REALDEVICE_DEVICE_TYPE, nParameterTypeId);
+      Byte[] baValue = Parameters.GetParameterValueRaw(DbConst.nSIZEOF_COMMISSIONING_REALDEVICE_DEVICE_TYPE, nParameterTypeId);
 
       if (baValue == null)
         throw new EtsDatabaseParameterExcpetion(nParameterTypeId);
@@ -189,7 +189,7 @@ namespace Dratalix.CS.DaliGwDca
     private List<SubInformationOfDaliDeviceType> GetSubInfos()  //Array of UInt08
     {
       UInt32 nParameterTypeId = GetParameterId(90113);
-      Byte[] baValue = Parameters.GetParameterValueRaw((int)DbConst.nSIZEOF_COMMISSIONING_REALDEVICE_SUB_INFO, nParameterTypeId);
+      Byte[] baValue = Parameters.GetParameterValueRaw(DbConst.nSIZEOF_COMMISSIONING_REALDEVICE_SUB_INFO, nParameterTypeId);
 
       if (baValue == null)
         throw new EtsDatabaseParameterExcpetion(nParameterTypeId);

@@ -17,7 +17,7 @@ namespace Dratalix.CS.DaliGwDca
       bool SetParameterValueUInt32(uint _nValue, uint _nParaId);
       object GetParameterValueRestriction(uint _nParaId, IModuleInstance _moduleInstance = null, int _nSizeInBit = 8);
       bool SetParameterValueRestriction(uint _nValue, uint _nParaId, IModuleInstance _moduleInstance = null, int _nSizeInBit = 8);
-      byte[] GetParameterValueRaw(int _nSizeInByte, uint _nParaId);
+      byte[] GetParameterValueRaw(uint _nSizeInByte, uint _nParaId);
       bool SetParameterValueRaw(byte[] _baValue, uint _nParaId);
       string GetParameterValueText(uint _nParaId);
       bool SetParameterValueText(string _sValue, uint _nParaId);

@@ -84,14 +84,14 @@ namespace Dratalix.CS.DaliGwDca.Helper.LegacyHelper
       /// <summary>
       /// The raw bytes of a parameter, cut or zero-filled to the size asked for.
       /// </summary>
-      public byte[] GetParameterValueRaw(int _nSizeInByte, uint _nParaId)
+      public byte[] GetParameterValueRaw(uint _nSizeInByte, uint _nParaId)
       {
          if (!(GetValue(_nParaId, null) is byte[] baValue))
          {
             return null;
          }
          byte[] baResult = new byte[_nSizeInByte];
-         Array.Copy(baValue, baResult, Math.Min(_nSizeInByte, baValue.Length));
+         Array.Copy(baValue, baResult, Math.Min((int)_nSizeInByte, baValue.Length));
          return baResult;
       }
 
