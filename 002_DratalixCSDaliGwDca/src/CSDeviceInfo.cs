@@ -74,11 +74,6 @@ namespace Dratalix.CS.DaliGwDca
 
         protected void AddInterfaceObject(IInterfaceObject _interfaceObject)
         {
-            if (_interfaceObject == null)
-            {
-                throw new ArgumentNullException(string.Format("Argument is not valid. ['{0}' must not be 'null']", nameof(_interfaceObject)));
-            }
-
             m_liInterfaceObjects.Add(_interfaceObject);
         }
 

@@ -83,18 +83,17 @@ namespace Dratalix.CS.DaliGwDca
 
         /// <summary>
         /// Opens a function call: FunctionCallIsActive becomes true and FunctionCallIsActiveChanged
-        /// reports the function. The function type is the gateway function (EnumGatewayFunctionType),
-        /// the function id the function within it. Every call must be closed with EndFunctionCall.
-        /// The caching flag is accepted for the callers; no function result is cached here.
+        /// reports the function. The function is the gateway function (EnumGatewayFunctionType,
+        /// reported as FunctionType), the branch the function within it (reported as FunctionId).
+        /// Every call must be closed with EndFunctionCall. The caching flag is accepted for the
+        /// callers; no function result is cached here.
         /// </summary>
-        protected void BeginFunctionCall(int _nFunctionType, int _nFunctionId, bool _fFunctionResultCachingPriorityCritical)
+        protected void BeginFunctionCall(int _nFunctionId, int _nFunctionBranchId, bool _fFunctionResultCachingPriorityCritical)
         {
-            m_nFunctionType = _nFunctionType;
-            m_nFunctionId = _nFunctionId;
+            m_nFunctionType = _nFunctionId;
+            m_nFunctionId = _nFunctionBranchId;
 
-            LogDebugMsg("Begin function call [Type: {0}; Id: {1}]", _nFunctionType, _nFunctionId);
-
-            FireEventFunctionCallIsActiveChanged(_nFunctionType, _nFunctionId, true);
+            FireEventFunctionCallIsActiveChanged(m_nFunctionType, m_nFunctionId, true);
         }
 
         /// <summary>
@@ -104,8 +103,6 @@ namespace Dratalix.CS.DaliGwDca
         /// </summary>
         protected void EndFunctionCall(GatewayFunctionException _exFuncError, Exception _exConnectionError)
         {
-            LogDebugMsg("End function call [Type: {0}; Id: {1}]", m_nFunctionType, m_nFunctionId);
-
             FireEventUpdateConnectionState(false, _exConnectionError);
             FireEventUpdateGatewayFunctionState(_exFuncError);
 
@@ -121,11 +118,6 @@ namespace Dratalix.CS.DaliGwDca
         /// </summary>
         protected async Task<CallGatewayFunctionErrors> CallGatewayFunctionAsync(Action<IDeviceManagement> _gatewayAction)
         {
-            if (_gatewayAction == null)
-            {
-                throw new ArgumentNullException(string.Format("Argument is not valid. ['{0}' must not be 'null']", nameof(_gatewayAction)));
-            }
-
             FireEventUpdateConnectionState(true, null);
 
             return await Task.Run(() => CallGatewayFunction(_gatewayAction));
