@@ -65,7 +65,7 @@ namespace Dratalix.CS.DaliGwDca
             var args = e.Argument as LoadDaliRealSensorsFromGatewayWorkerArgs;
 
             var liFoundDaliRealSensors = new List<IDaliRealSensor>();
-            CSCountOfDaliSensors countedSensors = null;
+            var countedSensors = new CSCountOfDaliSensors(0, 0);
             if (args.DeviceCommunication.DoSearchForDaliSensors(worker, e, ref liFoundDaliRealSensors, ref countedSensors) && !CancellationPending)
             {
                 var liExistingDaliRealSensors = new List<IDaliRealSensor>();
