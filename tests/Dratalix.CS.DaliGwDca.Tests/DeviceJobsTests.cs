@@ -1,0 +1,204 @@
+using System.Linq;
+using System.Text;
+using Xunit;
+
+namespace Dratalix.CS.DaliGwDca.Tests
+{
+    /// <summary>
+    /// The device side of DALI system 1 (real devices, groups with their containers, single devices,
+    /// scenes), stored in the ETS project and driven as CreateDcaUi joins the managers.
+    /// </summary>
+    public class DeviceJobsTests
+    {
+        private readonly GatewayProject gw = new GatewayProject();
+
+        public DeviceJobsTests()
+        {
+            gw[100080] = 2L;                                  // groups
+            gw[100102] = "Living";
+            gw[100202] = "Kitchen";
+            gw[97011] = Table(1, 1);                          // group 1 holds the ECG at SA 1
+            gw[97010] = Table(1, 3);                          // and an empty container at SA 3
+            gw[90080] = 1L;                                   // one single device, DT8, not assigned
+            gw[90101] = 10L;
+            gw[90102] = (long)EnumDaliDeviceType.DT8_ColourControlGear;
+            gw[90103] = 0L;
+            gw[90104] = "Spot";
+
+            RealDevice(1, 1, 0x010101, EnumDaliDeviceType.DT6_LED_LampControlGear, 0x00, "ECG 1", EnumDaliDeviceCommissioningState.dcsCommissioned);
+            RealDevice(2, 2, 0x020202, EnumDaliDeviceType.DT8_ColourControlGear, SubInformationOfDaliDeviceType8.bFLAG_COLOUR_TEMPERATURE, "ECG 2", EnumDaliDeviceCommissioningState.dcsCommissioned);
+            RealDevice(3, 5, 0x050505, EnumDaliDeviceType.DT6_LED_LampControlGear, 0x00, "ECG 3", EnumDaliDeviceCommissioningState.dcsNotCommissioned);
+        }
+
+        private void RealDevice(uint _nNumber, byte _bShortAddress, uint _nLongAddress, EnumDaliDeviceType _eType, byte _bSubInfo, string _sName, EnumDaliDeviceCommissioningState _eState)
+        {
+            uint p = 90111 + (_nNumber - 1) * 100;
+            gw[p] = (long)_bShortAddress;
+            gw[p + 1] = new[] { (byte)_eType }.Concat(Enumerable.Repeat((byte)0xFF, 9)).ToArray();
+            gw[p + 2] = new[] { _bSubInfo }.Concat(new byte[9]).ToArray();
+            gw[p + 3] = _sName;
+            gw[p + 4] = (long)_nLongAddress;
+            gw[p + 5] = (long)_eState;
+            gw[p + 6] = (long)(_nNumber == 1 ? _bShortAddress : 0);
+        }
+
+        /// <summary>A group table with the given short addresses in the given group.</summary>
+        private static byte[] Table(int _nGroup, params int[] _shortAddresses)
+        {
+            var ba = new byte[256];
+            foreach (int sa in _shortAddresses)
+            {
+                ba[(_nGroup - 1) * 8 + (sa - 1) / 8] |= (byte)(1 << ((sa - 1) % 8));
+            }
+            return ba;
+        }
+
+        private static bool InTable(object _oTable, int _nGroup, int _nShortAddress)
+        {
+            return (((byte[])_oTable)[(_nGroup - 1) * 8 + (_nShortAddress - 1) / 8] & (1 << ((_nShortAddress - 1) % 8))) != 0;
+        }
+
+        private sealed class Managers
+        {
+            public DatabaseManager Database;
+            public DaliVirtualDeviceManager Virtual;
+            public DaliRealDeviceManager Real;
+            public DaliAssignmentManager Assignments;
+
+            public IDaliGroup Group(uint _n) => Virtual.GetDaliGroupFromInstanceNumber(_n);
+            public IDaliRealDevice Ecg(byte _bShortAddress) => Real.GetDaliRealDeviceFromShortAddress(_bShortAddress);
+            public IDaliSingleDevice Spot => Virtual.GetDaliSingleDeviceFromShortAddress(10);
+        }
+
+        /// <summary>Joins the managers as CreateDcaUi does and loads both sides as the commissioning view does.</summary>
+        private Managers Load()
+        {
+            var m = new Managers { Database = gw.OpenDatabase() };
+            var deviceCommunication = new DeviceCommunication(gw.Log, gw.EtsInfo, gw.Project, gw.Device, m.Database.HasSecondDaliSystem());
+            m.Virtual = new DaliVirtualDeviceManager(gw.Log, gw.Project, gw.Device, EnumDaliSystem.Dali1, m.Database);
+            m.Real = new DaliRealDeviceManager(gw.Log, gw.Project, gw.Device, EnumDaliSystem.Dali1, m.Database);
+            m.Assignments = new DaliAssignmentManager(gw.Log, gw.Project, gw.Device, EnumDaliSystem.Dali1, m.Database, deviceCommunication, m.Virtual, m.Real);
+            m.Assignments.Init();
+            GatewayProject.RunAndWait<Events.LoadDaliDevicesFromEtsProjectCompleteEventArgs>(h => m.Assignments.LoadDaliDevicesCompleteEvent += h, () =>
+            {
+                m.Virtual.DoLoadVirtualDaliDevicesFromEtsProject();
+                m.Real.DoLoadRealDaliDevicesFromEtsProject();
+            });
+            return m;
+        }
+
+        [Fact]
+        public void VirtualDevicesLoadWithTheirContainersAndQueries()
+        {
+            var m = Load();
+
+            Assert.Equal(new[] { "Living", "Kitchen" }, m.Virtual.GetEnumerableOfDaliGroups().OrderBy(g => g.InstanceNumber).Select(g => g.Name));
+            var containers = m.Group(1).AssignedRealDeviceContainers.OrderBy(c => c.ShortAddress).ToList();
+            Assert.Equal(new byte[] { 1, 3 }, containers.Select(c => c.ShortAddress));
+            Assert.Same(m.Ecg(1), containers[0].DaliRealDevice);
+            Assert.Null(containers[1].DaliRealDevice);
+            Assert.Equal("Spot", m.Spot.Name);
+            Assert.False(m.Spot.IsAssigned);
+
+            m.Spot.IsSelected = true;
+            Assert.Same(m.Spot, m.Virtual.GetSelectedVirtualDevice());
+            Assert.Equal(new IDaliVirtualDevice[] { m.Spot }, m.Virtual.GetEnumerableOfDaliVirtualDevicesMatch(true, null, null));
+        }
+
+        [Fact]
+        public void RealDevicesLoadWithTypesAddressesAndCommissioningState()
+        {
+            var m = Load();
+
+            var ecg2 = m.Ecg(2);
+            Assert.Equal(("ECG 2", 0x020202u), (ecg2.Name, ecg2.LongAddress));
+            Assert.True(ecg2.HasDaliDeviceType(EnumDaliDeviceType.DT8_ColourControlGear));
+            var dt8 = new SubInformationOfDaliDeviceType8(ecg2.GetDaliSubInfoForDaliDeviceType(EnumDaliDeviceType.DT8_ColourControlGear).RawValue);
+            Assert.True(dt8.Supports_ColourTemperature);
+            Assert.False(dt8.Supports_RGB);
+            Assert.Equal(EnumDaliDeviceCommissioningState.dcsNotCommissioned, m.Ecg(5).CommissioningState);
+            Assert.True(m.Ecg(1).IsAssignedToDaliGroup);
+        }
+
+        [Fact]
+        public void DevicesAreAssignedAndDeAssignedAndStoredAtOnce()
+        {
+            var m = Load();
+
+            m.Assignments.AssignRealDevicesToDaliGroup(m.Group(2), new[] { m.Ecg(5) }.ToList());
+            Assert.True(InTable(gw[97011], 2, 5));
+            Assert.Single(m.Group(2).AssignedRealDeviceContainers);
+
+            Assert.False(m.Assignments.CanAssignDevices(m.Spot, new[] { m.Ecg(5) }.ToList()));    // a DT6 does not fit a DT8 spot
+            Assert.Throws<System.InvalidOperationException>(() => m.Assignments.AssignRealToSingleDevice(m.Spot, m.Ecg(5)));
+            m.Assignments.AssignRealToSingleDevice(m.Spot, m.Ecg(2));
+            Assert.Equal(1L, gw[90105]);
+
+            var empty = m.Group(1).AssignedRealDeviceContainers.Single(c => c.DaliRealDevice == null);
+            m.Assignments.AssignRealDeviceToContainer(empty, m.Ecg(5));
+            Assert.True(InTable(gw[97011], 1, empty.ShortAddress));
+            Assert.False(InTable(gw[97010], 1, empty.ShortAddress));
+
+            var command = new DeAssignRealFromVirtualCommand(m.Assignments);
+            m.Spot.IsSelected = true;
+            Assert.True(command.CanExecute(null));
+            command.Execute(null);
+            Assert.False(m.Spot.IsAssigned);
+            Assert.Equal(0L, gw[90105]);
+        }
+
+        [Fact]
+        public void VirtualDevicesAreRenamedAndEmptyContainersRemoved()
+        {
+            var m = Load();
+            m.Virtual.RenameDaliVirtualDevice(m.Group(2), new string('ö', 30));      // 60 bytes; the parameter holds 40
+            m.Virtual.RenameDaliVirtualDevice(m.Spot, "Reading lamp");
+            Assert.Equal(new string('ö', 20), gw[100202]);
+            Assert.True(Encoding.UTF8.GetByteCount((string)gw[100202]) <= 40);
+
+            var assigned = m.Group(1).AssignedRealDeviceContainers.Single(c => c.DaliRealDevice != null);
+            Assert.False(m.Virtual.RemoveDaliRealDeviceContainer(assigned));
+            Assert.Equal(1, m.Virtual.RemoveAllNotAssignedDaliRealDeviceContainers());
+            Assert.False(InTable(gw[97010], 1, 3));
+            Assert.True(InTable(gw[97011], 1, 1));
+
+            var reloaded = Load();
+            Assert.Equal("Reading lamp", reloaded.Spot.Name);
+            Assert.Single(reloaded.Group(1).AssignedRealDeviceContainers);
+        }
+
+        [Fact]
+        public void DevicesAndGroupsAreCommissionedIntoTheProject()
+        {
+            var m = Load();
+            m.Assignments.AssignRealDevicesToDaliGroup(m.Group(2), new[] { m.Ecg(2) }.ToList());
+            Assert.True(m.Real.IsCommissioningRequired);
+
+            m.Assignments.DoCommissionDaliDevicesInEtsProject();
+            m.Assignments.DoCommissionDaliGroupsInEtsProject();
+
+            Assert.False(m.Real.IsCommissioningRequired);
+            Assert.Equal((long)EnumDaliDeviceCommissioningState.dcsCommissioned, gw[90216]);
+            Assert.True(InTable(gw[90073], 2, 2));
+            Assert.Equal((byte)EnumDaliDeviceType.DT8_ColourControlGear, ((byte[])gw[90070])[10]);
+        }
+
+        [Fact]
+        public void ScenesLoadFromTheProject()
+        {
+            gw[500000] = 1L;
+            gw[500080] = 2L;
+            gw[500101] = "Evening";
+            gw[500102] = 5L;
+            gw[500201] = "Cinema";
+            var scenes = new DaliSceneManager(gw.Log, gw.Project, gw.Device, EnumDaliSystem.Dali1, gw.OpenDatabase());
+
+            GatewayProject.RunAndWait<System.ComponentModel.RunWorkerCompletedEventArgs>(h => scenes.LoadDaliScenesCompleteEvent += h, scenes.DoLoadDaliScenesFromEtsProject);
+
+            var list = scenes.DaliScenesCache.GetListOfDaliScenes().OrderBy(s => s.Number).ToList();
+            Assert.Equal(new[] { "Evening", "Cinema" }, list.Select(s => s.Name));
+            Assert.Equal(5, list[0].KnxSceneNumber);
+            Assert.True(list.All(s => s.IsActive));
+        }
+    }
+}
