@@ -94,7 +94,7 @@ namespace Dratalix.CS.DaliGwDca
         foreach (IDaliRealDeviceContainer container in m_liAssignedRealDeviceContainers)
         {
           if (!container.IsAssigned && IsValidShortAddress(container.ShortAddress))
-            emptyContainerTable.Add(container.ShortAddress);
+            emptyContainerTable.Assign(container.ShortAddress);
         }
         return emptyContainerTable;
       }

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Collections.Generic;
 using Dratalix.CS.DaliGwDca.Exceptions;
 
@@ -240,13 +241,7 @@ namespace Dratalix.CS.DaliGwDca
         throw new ArgumentNullException(
           string.Format("Argument is not valid. ['{0}' must not be 'null']", nameof(_liEmptyContainers)));
 
-      List<Byte[]> liTables = new List<Byte[]>();
-      foreach (EmptyContainerTable oTable in _liEmptyContainers)
-      {
-        liTables.Add(oTable.ToByteArray());
-      }
-
-      return JoinTables(liTables);
+      return CreateByteArrayFromGroupAssignments(_liEmptyContainers.Cast<GroupAssignmentTable>().ToList());
     }
 
     /// <summary>
