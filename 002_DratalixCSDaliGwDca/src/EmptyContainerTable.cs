@@ -1,4 +1,3 @@
-
 namespace Dratalix.CS.DaliGwDca
 {
   /// <summary>
