@@ -125,19 +125,19 @@ namespace Dratalix.CS.DaliGwDca.Tests
         {
             var m = Load();
 
-            m.Assignments.AssignRealDevicesToDaliGroup(m.Group(2), new[] { m.Ecg(5) }.ToList());
-            Assert.True(InTable(gw[97011], 2, 5));
+            var empty = m.Group(1).AssignedRealDeviceContainers.Single(c => c.DaliRealDevice == null);
+            m.Assignments.AssignRealDeviceToContainer(empty, m.Ecg(5));
+            Assert.True(InTable(gw[97011], 1, empty.ShortAddress));
+            Assert.False(InTable(gw[97010], 1, empty.ShortAddress));
+
+            m.Assignments.AssignRealDevicesToDaliGroup(m.Group(2), new[] { m.Ecg(2) }.ToList());
+            Assert.True(InTable(gw[97011], 2, 2));
             Assert.Single(m.Group(2).AssignedRealDeviceContainers);
 
             Assert.False(m.Assignments.CanAssignDevices(m.Spot, new[] { m.Ecg(5) }.ToList()));    // a DT6 does not fit a DT8 spot
             Assert.Throws<System.InvalidOperationException>(() => m.Assignments.AssignRealToSingleDevice(m.Spot, m.Ecg(5)));
             m.Assignments.AssignRealToSingleDevice(m.Spot, m.Ecg(2));
             Assert.Equal(1L, gw[90105]);
-
-            var empty = m.Group(1).AssignedRealDeviceContainers.Single(c => c.DaliRealDevice == null);
-            m.Assignments.AssignRealDeviceToContainer(empty, m.Ecg(5));
-            Assert.True(InTable(gw[97011], 1, empty.ShortAddress));
-            Assert.False(InTable(gw[97010], 1, empty.ShortAddress));
 
             var command = new DeAssignRealFromVirtualCommand(m.Assignments);
             m.Spot.IsSelected = true;
