@@ -81,6 +81,11 @@ namespace Dratalix.Knx.Ets.Sdk.Project
       string Fingerprint { get; }
       IEnumerable<byte> ReplacesVersions { get; }
       IMaskVersion MaskVersion { get; }
+      /// <summary>
+      /// The 6 bytes of the hardware type the program's load procedure compares; null when none.
+      /// </summary>
+      byte[] HardwareType { get; }
+      bool SupportsExtendedMemoryServices { get; }
    }
 
    public interface IManufacturer

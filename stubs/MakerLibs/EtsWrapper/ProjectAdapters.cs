@@ -256,6 +256,8 @@ namespace Dratalix.Knx.Ets.Sdk.Project
       public byte ApplicationVersion { get { return m_applicationProgram.ApplicationVersion; } }
       public string Fingerprint { get { return m_applicationProgram.Fingerprint; } }
       public IEnumerable<byte> ReplacesVersions { get { return m_applicationProgram.ReplacesVersions; } }
+      public byte[] HardwareType { get { return m_applicationProgram.HardwareType; } }
+      public bool SupportsExtendedMemoryServices { get { return m_applicationProgram.SupportsExtendedMemoryServices; } }
 
       public IMaskVersion MaskVersion
       {

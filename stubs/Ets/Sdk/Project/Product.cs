@@ -1,5 +1,6 @@
 // Stand-in for ETS's SDK (Knx.Ets.Sdk.Project): the catalogue side of a device: product,
-// hardware-to-program link, application program, manufacturer and mask version.
+// hardware-to-program link, application program (with the hardware type its load procedure
+// compares and its options), manufacturer and mask version.
 using System.Collections.Generic;
 
 namespace Knx.Ets.Sdk.Project
@@ -69,6 +70,17 @@ namespace Knx.Ets.Sdk.Project
       public byte ApplicationVersion { get; }
       public MaskVersion MaskVersion { get; }
       public string Fingerprint { get; set; }
+
+      /// <summary>
+      /// The 6 bytes of the hardware type (device object, property 78) that the program's load
+      /// procedure compares with the device before a download; null where it compares none.
+      /// </summary>
+      public byte[] HardwareType { get; set; }
+
+      /// <summary>
+      /// The program's option that the device answers the extended memory services.
+      /// </summary>
+      public bool SupportsExtendedMemoryServices { get; set; }
 
       /// <summary>
       /// Earlier application versions whose data this version takes over.
