@@ -2872,7 +2872,7 @@ public class DocumentManager : DisposableBase, IDocumentManager, ICanFireDebugMs
          {
             unitFontSize = normalStyle.Font.Size;
          }
-         XFontStyle xFontStyle = (font.Bold == true) ? XFontStyle.Bold : XFontStyle.Regular;
+         XFontStyleEx xFontStyle = (font.Bold == true) ? XFontStyleEx.Bold : XFontStyleEx.Regular;
 
          char[] separators = new char[] { cSPACE, cMINUS };
          // For example, Lamp Hall-Eastwing splits into "Lamp ", "Hall-" and "Eastwing", each
@@ -3292,7 +3292,7 @@ public class DocumentManager : DisposableBase, IDocumentManager, ICanFireDebugMs
                                                   Cell _cell, 
                                                   string _sFontFamilyName, 
                                                   Unit _unitFontSize, 
-                                                  XFontStyle _xFontStyle)
+                                                  XFontStyleEx _xFontStyle)
    {
       // Returns an empty string when the text fits, which callers read as no change. Otherwise it
       // drops one character at a time from the end, appends an ellipsis and stops at the first
