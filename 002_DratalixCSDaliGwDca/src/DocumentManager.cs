@@ -2788,7 +2788,7 @@ public class DocumentManager : DisposableBase, IDocumentManager, ICanFireDebugMs
       // Log
       m_log.Debug("Function '{0}.{1}(...)' Start", new object[] { GetType().Name, new StackFrame().GetMethod().Name });
 
-      PdfDocumentRenderer pdfRendererDoc = new PdfDocumentRenderer(false);
+      PdfDocumentRenderer pdfRendererDoc = new PdfDocumentRenderer();
       pdfRendererDoc.Document = m_ConfigDocument;
 
       pdfRendererDoc.RenderDocument();
