@@ -391,6 +391,48 @@ namespace Dratalix.CS.DaliGwDca
                 });
         }
 
+        /// <summary>
+        /// Resets all DALI control devices (sensors) of the DALI system (commissioning function 11),
+        /// as ResetDaliEvgs does for the EVGs.
+        /// </summary>
+        public Task<CallGatewayFunctionErrors> ResetDaliControlDevices()
+        {
+            return CallDaliSystemFunctionAsync(EnumGatewayFunctionType.DaliSystemDaliCommissioning, (int)EnumDaliSystemFunctionIdDaliCommissioning.ResetDaliControlDevices,
+                (_devMgmnt) =>
+                {
+                    if (!IsIdle(_devMgmnt))
+                    {
+                        throw new InvalidOperationException(string.Format("Incorrect function call. [DALI system {0} is not idle]", (int)m_eDaliSystem));
+                    }
+
+                    if (!RequestLock(_devMgmnt))
+                    {
+                        throw new InvalidOperationException(string.Format("Incorrect function call. [Couldn't get lock for DALI system {0}]", (int)m_eDaliSystem));
+                    }
+
+                    try
+                    {
+                        CSPropertyAccessDaliSystem.WritePropertyResetDaliControlDevices(_devMgmnt, ObjectIndex);
+
+                        byte[] baData = PollDaliCommissioning(_devMgmnt, "Reset DALI control devices",
+                            (_baData) => new FunctionStateData(_baData, CSPropertyAccessDaliSystem.bFUNC_RESET_DALI_CONTROL_DEVICES).FunctionState == EnumFunctionState.Active);
+                        var functionStateData = new FunctionStateData(baData, CSPropertyAccessDaliSystem.bFUNC_RESET_DALI_CONTROL_DEVICES);
+
+                        LogDebugMsg(GetDaliSystemPrefix() + "Reset DALI control devices: {0}", functionStateData.FunctionState);
+
+                        if (functionStateData.FunctionState != EnumFunctionState.Complete)
+                        {
+                            throw new GatewayFunctionReportsErrorException(nERROR_ID_DALI_COMMISSIONING, CSPropertyAccessDaliSystem.bFUNC_RESET_DALI_CONTROL_DEVICES,
+                                GetDaliSystemPrefix() + string.Format("Reset of DALI control devices failed [State: {0}]", functionStateData.FunctionState));
+                        }
+                    }
+                    finally
+                    {
+                        ReleaseLock(_devMgmnt);
+                    }
+                });
+        }
+
         public Task<CallGatewayFunctionErrors> ActivateDaliScene(IDaliScene _daliScene)
         {
             return CallDaliTestFunctionAsync(EnumDaliSystemFunctionIdDaliTest.ActivateDaliScene,

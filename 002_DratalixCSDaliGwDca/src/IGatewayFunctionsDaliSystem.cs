@@ -58,6 +58,7 @@ namespace Dratalix.CS.DaliGwDca
         Task<CallGatewayFunctionErrors> CheckProjectDeviceIds(ulong _lProjectDeviceId);
         Task<CallGatewayFunctionErrors> SetProjectDeviceId(ulong _lProjectDeviceId);
         Task<CallGatewayFunctionErrors> ResetDaliEvgs();
+        Task<CallGatewayFunctionErrors> ResetDaliControlDevices();
         Task<CallGatewayFunctionErrors> ActivateDaliScene(IDaliScene _daliScene);
         Task<CallGatewayFunctionErrors> LearnDaliScene(IDaliScene _daliScene);
         Task<CallGatewayFunctionErrors> SwitchAllDaliRealDevices(EnumSwitch _eSwitch);

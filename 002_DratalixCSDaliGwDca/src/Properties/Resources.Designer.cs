@@ -770,6 +770,42 @@ namespace Dratalix.CS.DaliGwDca.Properties {
         }
 
         /// <summary>
+        ///   Looks up a localized string similar to The commissioning of the DALI devices was canceled..
+        /// </summary>
+        public static string sHintCommissionDevicesCanceled {
+            get {
+                return ResourceManager.GetString("sHintCommissionDevicesCanceled", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to The commissioning of the DALI devices failed..
+        /// </summary>
+        public static string sHintCommissionDevicesFinishedError {
+            get {
+                return ResourceManager.GetString("sHintCommissionDevicesFinishedError", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to The DALI devices have been commissioned..
+        /// </summary>
+        public static string sHintCommissionDevicesFinishedOk {
+            get {
+                return ResourceManager.GetString("sHintCommissionDevicesFinishedOk", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Commissioning the DALI devices....
+        /// </summary>
+        public static string sHintCommissionDevicesProgress {
+            get {
+                return ResourceManager.GetString("sHintCommissionDevicesProgress", resourceCulture);
+            }
+        }
+
+        /// <summary>
         ///   Looks up a localized string similar to {0} requires ETS version {1}, but ETS version {2} is in use. Some functions m....
         /// </summary>
         public static string sHintEtsVersionConflict {
@@ -811,6 +847,51 @@ namespace Dratalix.CS.DaliGwDca.Properties {
         public static string sHintInfoErrorLoadingDaliSensorChannelsFromEtsProject {
             get {
                 return ResourceManager.GetString("sHintInfoErrorLoadingDaliSensorChannelsFromEtsProject", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to The device's parameters report an error for this DALI system. Correct the par....
+        /// </summary>
+        public static string sHintInfoErrorState {
+            get {
+                return ResourceManager.GetString("sHintInfoErrorState", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to The search for DALI devices was canceled..
+        /// </summary>
+        public static string sHintSearchDevicesCanceled {
+            get {
+                return ResourceManager.GetString("sHintSearchDevicesCanceled", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to The search for DALI devices failed..
+        /// </summary>
+        public static string sHintSearchDevicesFinishedError {
+            get {
+                return ResourceManager.GetString("sHintSearchDevicesFinishedError", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to The search for DALI devices is complete..
+        /// </summary>
+        public static string sHintSearchDevicesFinishedOk {
+            get {
+                return ResourceManager.GetString("sHintSearchDevicesFinishedOk", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to The search for DALI devices is complete. No new DALI devices were found..
+        /// </summary>
+        public static string sHintSearchDevicesFinishedWarning {
+            get {
+                return ResourceManager.GetString("sHintSearchDevicesFinishedWarning", resourceCulture);
             }
         }
 
@@ -1108,6 +1189,42 @@ namespace Dratalix.CS.DaliGwDca.Properties {
         public static string sMessageCallResetDaliEvgsWarningInvalidProjectDeviceIdDoProceed {
             get {
                 return ResourceManager.GetString("sMessageCallResetDaliEvgsWarningInvalidProjectDeviceIdDoProceed", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to The DALI sensors could not be reset..
+        /// </summary>
+        public static string sMessageCallResetDaliSensorsFailure {
+            get {
+                return ResourceManager.GetString("sMessageCallResetDaliSensorsFailure", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to The DALI sensors were reset..
+        /// </summary>
+        public static string sMessageCallResetDaliSensorsSuccess {
+            get {
+                return ResourceManager.GetString("sMessageCallResetDaliSensorsSuccess", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to All DALI sensors of this DALI system will be reset and their assignments remo....
+        /// </summary>
+        public static string sMessageCallResetDaliSensorsWarningDoProceed {
+            get {
+                return ResourceManager.GetString("sMessageCallResetDaliSensorsWarningDoProceed", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to The gateway holds the data of a different project. Resetting the DALI sensors....
+        /// </summary>
+        public static string sMessageCallResetDaliSensorsWarningInvalidProjectDeviceIdDoProceed {
+            get {
+                return ResourceManager.GetString("sMessageCallResetDaliSensorsWarningInvalidProjectDeviceIdDoProceed", resourceCulture);
             }
         }
 
