@@ -815,6 +815,51 @@ namespace Dratalix.CS.DaliGwDca.Properties {
         }
 
         /// <summary>
+        ///   Looks up a localized string similar to The configuration could not be exported..
+        /// </summary>
+        public static string sHintExportFinishedError {
+            get {
+                return ResourceManager.GetString("sHintExportFinishedError", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to The configuration has been exported to '{0}'..
+        /// </summary>
+        public static string sHintExportFinishedOk {
+            get {
+                return ResourceManager.GetString("sHintExportFinishedOk", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to The configuration could not be imported. {0}.
+        /// </summary>
+        public static string sHintImportFinishedError {
+            get {
+                return ResourceManager.GetString("sHintImportFinishedError", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to The configuration has been imported..
+        /// </summary>
+        public static string sHintImportFinishedOk {
+            get {
+                return ResourceManager.GetString("sHintImportFinishedOk", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Importing the configuration... {0}%.
+        /// </summary>
+        public static string sHintImportProgress {
+            get {
+                return ResourceManager.GetString("sHintImportProgress", resourceCulture);
+            }
+        }
+
+        /// <summary>
         ///   Looks up a localized string similar to The DALI system is addressed for central control only; there are no groups or....
         /// </summary>
         public static string sHintInfoAddressingForCentralControl {
