@@ -48,6 +48,12 @@ namespace Dratalix.CS.DaliGwDca.Views
 
         private Point m_ptDragStart;
 
+        /// <summary>
+        /// Set while a refresh of both lists waits on the dispatcher, so a burst of change events
+        /// refreshes once.
+        /// </summary>
+        private bool m_fUpdateDevicesViewsPending;
+
         public event EventHandler<UseProjectedNameChangedEventArgs> UseProjectedNameChanged;
 
         public EnumDaliSystem DaliSystem => m_eDaliSystem;
@@ -500,7 +506,7 @@ namespace Dratalix.CS.DaliGwDca.Views
                 return;
             }
 
-            this.UpdateDevicesViews();
+            this.ScheduleUpdateDevicesViews();
         }
 
         private void OnDaliDeviceManager_DaliDevicesChanged(object sender, NotifyCollectionChangedEventArgs e)
@@ -511,7 +517,7 @@ namespace Dratalix.CS.DaliGwDca.Views
                 return;
             }
 
-            this.UpdateRealDevicesView();
+            this.ScheduleUpdateDevicesViews();
         }
 
         private void OnDaliRealDeviceManager_RealDeviceChanged(object sender, RealDeviceChangedEventArgs e)
@@ -524,8 +530,7 @@ namespace Dratalix.CS.DaliGwDca.Views
 
             if (e.EventArgs == null || e.EventArgs.PropertyName != nameof(IDaliBaseDevice.IsSelected))
             {
-                this.UpdateRealDevicesView();
-                ucVirtualDevicesView.UpdateAllDaliRealDeviceContainersForDaliRealDevice(e.Device);
+                this.ScheduleUpdateDevicesViews();
             }
         }
 
@@ -627,6 +632,24 @@ namespace Dratalix.CS.DaliGwDca.Views
             btnOptions.IsEnabled = fEnable;
             btnAssign.IsEnabled = fEnable && m_daliAssignmentManager.CanAssignSelectedDevices();
             btnDeAssign.IsEnabled = fEnable && m_daliAssignmentManager.CanDeAssignSelectedDevices();
+        }
+
+        /// <summary>
+        /// Assignments arrive while a drop or a command is still being handled, so the lists are
+        /// rebuilt afterwards on the dispatcher.
+        /// </summary>
+        private void ScheduleUpdateDevicesViews()
+        {
+            if (m_fUpdateDevicesViewsPending)
+                return;
+
+            m_fUpdateDevicesViewsPending = true;
+
+            this.Dispatcher.BeginInvoke((Action)(() =>
+            {
+                m_fUpdateDevicesViewsPending = false;
+                this.UpdateDevicesViews();
+            }));
         }
 
         private void UpdateDevicesViews()
