@@ -11,6 +11,24 @@ namespace Dratalix.CS.DaliGwDca.Helper
 {
     public static class HelperViews
     {
+        /// <summary>
+        /// A DALI system page in error is hidden behind its info view showing the red warning.
+        /// </summary>
+        public static void ShowErrorStateOfDaliSystemPage(UIElement _page, Views.InfoView _infoView, bool _fIsError)
+        {
+            if (_fIsError)
+            {
+                _infoView.SetImageToWarningRed();
+                _infoView.Show();
+                _page.Visibility = Visibility.Hidden;
+            }
+            else
+            {
+                _infoView.Hide();
+                _page.Visibility = Visibility.Visible;
+            }
+        }
+
         #region Images
 
         public static ImageSource GetImageForSelectedElement()

@@ -1,4 +1,5 @@
 using System;
+using Dratalix.CS.DaliGwDca.Helper;
 using System.Diagnostics;
 using System.Windows;
 using System.Windows.Controls;
@@ -118,23 +119,8 @@ namespace Dratalix.CS.DaliGwDca.Views
         {
             bool fErrorGlobal = (_eErrorState & EnumErrorState.ErrorGlobal) != 0;
 
-            ShowErrorState(ucDaliSystem1, ucInfoViewDaliSystem1, fErrorGlobal || (_eErrorState & EnumErrorState.ErrorDaliSystem1) != 0);
-            ShowErrorState(ucDaliSystem2, ucInfoViewDaliSystem2, fErrorGlobal || (_eErrorState & EnumErrorState.ErrorDaliSystem2) != 0);
-        }
-
-        private static void ShowErrorState(UIElement _page, InfoView _infoView, bool _fIsError)
-        {
-            if (_fIsError)
-            {
-                _infoView.SetImageToWarningRed();
-                _infoView.Show();
-                _page.Visibility = Visibility.Hidden;
-            }
-            else
-            {
-                _infoView.Hide();
-                _page.Visibility = Visibility.Visible;
-            }
+            HelperViews.ShowErrorStateOfDaliSystemPage(ucDaliSystem1, ucInfoViewDaliSystem1, fErrorGlobal || (_eErrorState & EnumErrorState.ErrorDaliSystem1) != 0);
+            HelperViews.ShowErrorStateOfDaliSystemPage(ucDaliSystem2, ucInfoViewDaliSystem2, fErrorGlobal || (_eErrorState & EnumErrorState.ErrorDaliSystem2) != 0);
         }
 
         public void SelectTabItem(EnumDaliSystem _eDaliSystem)
