@@ -355,40 +355,8 @@ namespace Dratalix.CS.DaliGwDca
         /// </summary>
         public Task<CallGatewayFunctionErrors> ResetDaliEvgs()
         {
-            return CallDaliSystemFunctionAsync(EnumGatewayFunctionType.DaliSystemDaliCommissioning, (int)EnumDaliSystemFunctionIdDaliCommissioning.ResetDaliEvgs,
-                (_devMgmnt) =>
-                {
-                    if (!IsIdle(_devMgmnt))
-                    {
-                        throw new InvalidOperationException(string.Format("Incorrect function call. [DALI system {0} is not idle]", (int)m_eDaliSystem));
-                    }
-
-                    if (!RequestLock(_devMgmnt))
-                    {
-                        throw new InvalidOperationException(string.Format("Incorrect function call. [Couldn't get lock for DALI system {0}]", (int)m_eDaliSystem));
-                    }
-
-                    try
-                    {
-                        CSPropertyAccessDaliSystem.WritePropertyResetDaliEvgs(_devMgmnt, ObjectIndex);
-
-                        byte[] baData = PollDaliCommissioning(_devMgmnt, "Reset DALI EVGs",
-                            (_baData) => new FunctionStateData(_baData, CSPropertyAccessDaliSystem.bFUNC_RESET_DALI_EVGS).FunctionState == EnumFunctionState.Active);
-                        var functionStateData = new FunctionStateData(baData, CSPropertyAccessDaliSystem.bFUNC_RESET_DALI_EVGS);
-
-                        LogDebugMsg(GetDaliSystemPrefix() + "Reset DALI EVGs: {0}", functionStateData.FunctionState);
-
-                        if (functionStateData.FunctionState != EnumFunctionState.Complete)
-                        {
-                            throw new GatewayFunctionReportsErrorException(nERROR_ID_DALI_COMMISSIONING, CSPropertyAccessDaliSystem.bFUNC_RESET_DALI_EVGS,
-                                GetDaliSystemPrefix() + string.Format("Reset of DALI EVGs failed [State: {0}]", functionStateData.FunctionState));
-                        }
-                    }
-                    finally
-                    {
-                        ReleaseLock(_devMgmnt);
-                    }
-                });
+            return CallResetFunctionAsync(EnumDaliSystemFunctionIdDaliCommissioning.ResetDaliEvgs, CSPropertyAccessDaliSystem.bFUNC_RESET_DALI_EVGS, "DALI EVGs",
+                CSPropertyAccessDaliSystem.WritePropertyResetDaliEvgs);
         }
 
         /// <summary>
@@ -397,7 +365,18 @@ namespace Dratalix.CS.DaliGwDca
         /// </summary>
         public Task<CallGatewayFunctionErrors> ResetDaliControlDevices()
         {
-            return CallDaliSystemFunctionAsync(EnumGatewayFunctionType.DaliSystemDaliCommissioning, (int)EnumDaliSystemFunctionIdDaliCommissioning.ResetDaliControlDevices,
+            return CallResetFunctionAsync(EnumDaliSystemFunctionIdDaliCommissioning.ResetDaliControlDevices, CSPropertyAccessDaliSystem.bFUNC_RESET_DALI_CONTROL_DEVICES, "DALI control devices",
+                CSPropertyAccessDaliSystem.WritePropertyResetDaliControlDevices);
+        }
+
+        /// <summary>
+        /// Runs a reset commissioning function while holding the lock of the DALI system and waits
+        /// for its end; a state other than Complete at the end is a function error.
+        /// </summary>
+        private Task<CallGatewayFunctionErrors> CallResetFunctionAsync(EnumDaliSystemFunctionIdDaliCommissioning _eFunctionId, byte _bFunction, string _sWhat,
+                                                                      Action<IDeviceManagement, byte> _writeReset)
+        {
+            return CallDaliSystemFunctionAsync(EnumGatewayFunctionType.DaliSystemDaliCommissioning, (int)_eFunctionId,
                 (_devMgmnt) =>
                 {
                     if (!IsIdle(_devMgmnt))
@@ -412,18 +391,18 @@ namespace Dratalix.CS.DaliGwDca
 
                     try
                     {
-                        CSPropertyAccessDaliSystem.WritePropertyResetDaliControlDevices(_devMgmnt, ObjectIndex);
+                        _writeReset(_devMgmnt, ObjectIndex);
 
-                        byte[] baData = PollDaliCommissioning(_devMgmnt, "Reset DALI control devices",
-                            (_baData) => new FunctionStateData(_baData, CSPropertyAccessDaliSystem.bFUNC_RESET_DALI_CONTROL_DEVICES).FunctionState == EnumFunctionState.Active);
-                        var functionStateData = new FunctionStateData(baData, CSPropertyAccessDaliSystem.bFUNC_RESET_DALI_CONTROL_DEVICES);
+                        byte[] baData = PollDaliCommissioning(_devMgmnt, "Reset " + _sWhat,
+                            (_baData) => new FunctionStateData(_baData, _bFunction).FunctionState == EnumFunctionState.Active);
+                        var functionStateData = new FunctionStateData(baData, _bFunction);
 
-                        LogDebugMsg(GetDaliSystemPrefix() + "Reset DALI control devices: {0}", functionStateData.FunctionState);
+                        LogDebugMsg(GetDaliSystemPrefix() + "Reset " + _sWhat + ": {0}", functionStateData.FunctionState);
 
                         if (functionStateData.FunctionState != EnumFunctionState.Complete)
                         {
-                            throw new GatewayFunctionReportsErrorException(nERROR_ID_DALI_COMMISSIONING, CSPropertyAccessDaliSystem.bFUNC_RESET_DALI_CONTROL_DEVICES,
-                                GetDaliSystemPrefix() + string.Format("Reset of DALI control devices failed [State: {0}]", functionStateData.FunctionState));
+                            throw new GatewayFunctionReportsErrorException(nERROR_ID_DALI_COMMISSIONING, _bFunction,
+                                GetDaliSystemPrefix() + string.Format("Reset of {0} failed [State: {1}]", _sWhat, functionStateData.FunctionState));
                         }
                     }
                     finally
