@@ -1,6 +1,5 @@
 // Stand-in for the maker's wrapper of ETS's SDK (Dratalix.Knx.Ets.Common.Types): KNX property data
 // types as the wrapper names them, and the byte count of one element of each.
-using System;
 using Dratalix.Knx.Ets.Common.Types.Enumerations;
 
 namespace Dratalix.Knx.Ets.Common.Types.Enumerations
@@ -32,20 +31,7 @@ namespace Dratalix.Knx.Ets.Common.Types
       /// </summary>
       public static byte GetByteCountForReadAccess(this PropType _eType)
       {
-         switch (_eType)
-         {
-            case PropType.PDT_UNSIGNED_CHAR: return 1;
-            case PropType.PDT_UNSIGNED_INT:  return 2;
-            case PropType.PDT_VERSION:       return 2;
-            case PropType.PDT_GENERIC_01:    return 1;
-            case PropType.PDT_GENERIC_02:    return 2;
-            case PropType.PDT_GENERIC_03:    return 3;
-            case PropType.PDT_GENERIC_04:    return 4;
-            case PropType.PDT_GENERIC_06:    return 6;
-            case PropType.PDT_GENERIC_08:    return 8;
-            case PropType.PDT_GENERIC_10:    return 10;
-            default: throw new ArgumentOutOfRangeException(nameof(_eType), _eType, "Unknown property data type");
-         }
+         return (byte)global::Knx.Ets.Common.Types.PropTypeExtensions.GetElementSize(_eType.ToEts());
       }
 
       internal static global::Knx.Ets.Common.Types.PropType ToEts(this PropType _eType)
