@@ -19,6 +19,7 @@ namespace Dratalix.CS.DaliGwDca.Helper.LegacyHelper
 
       private readonly ILogger m_log;
       private IDevice m_device;
+      private Dictionary<uint, IParameterInstanceRef> m_dicDeviceParameters;
 
       public event EventHandler<DebugMessageEventArgs> DebugMessageEvent;
 
@@ -146,16 +147,35 @@ namespace Dratalix.CS.DaliGwDca.Helper.LegacyHelper
 
       private IParameterInstanceRef Find(uint _nParaId, IModuleInstance _moduleInstance)
       {
-         IEnumerable<IParameterInstanceRef> parameterInstanceRefs = _moduleInstance != null
-            ? _moduleInstance.ParameterInstanceRefs
-            : m_device.ParameterInstanceRefs.Concat(m_device.ModuleInstances.SelectMany(mi => mi.ParameterInstanceRefs));
-         IParameterInstanceRef result = parameterInstanceRefs.FirstOrDefault(p => TryGetParaId(p, out uint nParaId) && nParaId == _nParaId);
+         IParameterInstanceRef result = _moduleInstance != null
+            ? _moduleInstance.ParameterInstanceRefs.FirstOrDefault(p => TryGetParaId(p, out uint nParaId) && nParaId == _nParaId)
+            : GetDeviceParameters().TryGetValue(_nParaId, out IParameterInstanceRef parameterInstanceRef) ? parameterInstanceRef : null;
          if (result == null)
          {
             m_log.Error("Parameter {0} not found in device '{1}'.", _nParaId, m_device.Name);
             DebugMessageEvent?.Invoke(this, new DebugMessageEventArgs("Parameter {0} not found.", _nParaId));
          }
          return result;
+      }
+
+      /// <summary>
+      /// The parameters of the device and of its module instances by numeric ID, read once; the
+      /// first parameter with an ID wins.
+      /// </summary>
+      private Dictionary<uint, IParameterInstanceRef> GetDeviceParameters()
+      {
+         if (m_dicDeviceParameters == null)
+         {
+            m_dicDeviceParameters = new Dictionary<uint, IParameterInstanceRef>();
+            foreach (IParameterInstanceRef parameterInstanceRef in m_device.ParameterInstanceRefs.Concat(m_device.ModuleInstances.SelectMany(mi => mi.ParameterInstanceRefs)))
+            {
+               if (TryGetParaId(parameterInstanceRef, out uint nParaId) && !m_dicDeviceParameters.ContainsKey(nParaId))
+               {
+                  m_dicDeviceParameters.Add(nParaId, parameterInstanceRef);
+               }
+            }
+         }
+         return m_dicDeviceParameters;
       }
 
       private object GetValue(uint _nParaId, IModuleInstance _moduleInstance)
