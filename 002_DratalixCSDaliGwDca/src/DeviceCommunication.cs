@@ -1600,6 +1600,45 @@ namespace Dratalix.CS.DaliGwDca
         }
 
         /// <summary>
+        /// Gibt an, ob ein DALI-System im Gerät noch keine Projekt-Geräte-ID hält (0 oder alle Bits gesetzt).
+        /// </summary>
+        /// <param name="_eDaliSystem">Gibt das DALI-System im Gerät an.</param>
+        public bool HasNoProjectDeviceId(EnumDaliSystem _eDaliSystem)
+        {
+            using (var devMgmnt = CreateDeviceManagement())
+            {
+                CheckDeviceManagement(devMgmnt);
+                try
+                {
+                    TryConnectAndCheckDevice(devMgmnt);
+                    ulong lProjectDeviceId = CSInterfaceObjectDaliSystem.ReadProjectDeviceIdOfDaliSystem(devMgmnt, CSInterfaceObjectDaliSystem.GetIntObjectIdFromDaliSystemNo(_eDaliSystem));
+                    return lProjectDeviceId == DbConst.lPROJECT_DEVICE_ID_DEFAULT || lProjectDeviceId == CSInterfaceObjectDaliSystem.lPROJECT_DEVICE_ID_MASK;
+                }
+                finally
+                {
+                    devMgmnt.Disconnect();
+                }
+            }
+        }
+
+        /// <summary>
+        /// Schreibt die Projekt-Geräte-ID des Projekts für ein DALI-System in das Gerät; hat das Projekt noch keine, wird sie
+        /// zuvor erzeugt und in den Parametern des DALI-Systems gespeichert.
+        /// </summary>
+        /// <param name="_eDaliSystem">Gibt das DALI-System im Gerät an.</param>
+        /// <param name="_databaseManager">Hält die Parameter des DALI-Systems.</param>
+        public bool SetProjectDeviceId(EnumDaliSystem _eDaliSystem, IDatabaseManager _databaseManager)
+        {
+            var parameterDaliSystem = _databaseManager.DeviceParameters.GetDaliSystem(_eDaliSystem);
+            if (parameterDaliSystem.ProjectDeviceId == DbConst.lPROJECT_DEVICE_ID_DEFAULT)
+            {
+                parameterDaliSystem.ProjectDeviceId = CSInterfaceObjectDaliSystem.GenerateProjectDeviceId();
+            }
+
+            return SetProjectDeviceId(_eDaliSystem, parameterDaliSystem.ProjectDeviceId);
+        }
+
+        /// <summary>
         /// Aktualisiert die KNX-Objekt Info eines ICSDevice.
         /// </summary>
         /// <param name="_csDevice">Ist das KNX-Device, für das die KNX-Objekt Info aktualisiert werden soll.</param>

@@ -47,6 +47,8 @@ namespace Dratalix.CS.DaliGwDca
         /// Stores the project device id in the gateway for the given DALI system.
         /// </summary>
         bool SetProjectDeviceId(EnumDaliSystem _eDaliSystem, ulong _lProjectDeviceId);
+        bool SetProjectDeviceId(EnumDaliSystem _eDaliSystem, IDatabaseManager _databaseManager);
+        bool HasNoProjectDeviceId(EnumDaliSystem _eDaliSystem);
         void TryConnect(Dratalix.Knx.Ets.Sdk.Network.IDeviceManagement _devMgmnt);
         /// <summary>
         /// Connects, then checks the device properties.

@@ -75,6 +75,8 @@ namespace Dratalix.CS.DaliGwDca
             var countedDevices = new CSCountOfDaliDevices(0, 0);
             if (args.DeviceCommunication.DoSearchForDaliDevices(worker, e, ref liFoundDaliRealDevices, ref countedDevices) && !CancellationPending)
             {
+                worker.ReportProgress(-1, new LoadDaliDevicesFromGatewayProgressEventArgs(EnumSearchDaliEvgsState.UpdateData, countedDevices.AllDevices, countedDevices.NewDevices));
+
                 var liChangedDaliRealDevices = new List<IDaliRealDevice>();
                 var liExistingDaliRealDevices = new List<IDaliRealDevice>();
                 var liNewDaliRealDevices = new List<IDaliRealDevice>();
@@ -96,6 +98,14 @@ namespace Dratalix.CS.DaliGwDca
                 }
 
                 args.DaliRealDeviceManager.CheckAllDaliRealDevicesForRequiredCommissioningAndSetFlag();
+
+                // A DALI system that holds no project device id yet is claimed for the project, so
+                // that another project's search is refused.
+                if (args.DeviceCommunication.HasNoProjectDeviceId(args.DaliSystem))
+                {
+                    worker.ReportProgress(-1, new LoadDaliDevicesFromGatewayProgressEventArgs(EnumSearchDaliEvgsState.UpdateProjectDeviceId, countedDevices.AllDevices, countedDevices.NewDevices));
+                    args.DeviceCommunication.SetProjectDeviceId(args.DaliSystem, args.DatabaseManager);
+                }
 
                 e.Result = new LoadDaliRealDevicesFromGatewayWorkerResult(args.DaliSystem, liNewDaliRealDevices);
             }

@@ -68,6 +68,8 @@ namespace Dratalix.CS.DaliGwDca
             var countedSensors = new CSCountOfDaliSensors(0, 0);
             if (args.DeviceCommunication.DoSearchForDaliSensors(worker, e, ref liFoundDaliRealSensors, ref countedSensors) && !CancellationPending)
             {
+                worker.ReportProgress(-1, new LoadDaliSensorsFromGatewayProgressEventArgs(EnumSearchDaliControlDevicesState.UpdateData, countedSensors.AllSensors, countedSensors.NewSensors));
+
                 var liExistingDaliRealSensors = new List<IDaliRealSensor>();
                 var liNewDaliRealSensors = new List<IDaliRealSensor>();
                 args.DaliRealSensorManager.FilterExistingAndNewDaliRealSensors(liFoundDaliRealSensors, countedSensors.NewSensors, ref liExistingDaliRealSensors, ref liNewDaliRealSensors);
@@ -79,6 +81,14 @@ namespace Dratalix.CS.DaliGwDca
 
                 args.DaliRealSensorManager.InitNewDaliRealSensors(liNewDaliRealSensors);
                 args.DaliRealSensorManager.AddDaliRealSensors(liNewDaliRealSensors);
+
+                // A DALI system that holds no project device id yet is claimed for the project, so
+                // that another project's search is refused.
+                if (args.DeviceCommunication.HasNoProjectDeviceId(args.DaliSystem))
+                {
+                    worker.ReportProgress(-1, new LoadDaliSensorsFromGatewayProgressEventArgs(EnumSearchDaliControlDevicesState.UpdateProjectDeviceId, countedSensors.AllSensors, countedSensors.NewSensors));
+                    args.DeviceCommunication.SetProjectDeviceId(args.DaliSystem, args.DatabaseManager);
+                }
 
                 e.Result = new LoadDaliRealSensorsFromGatewayWorkerResult(args.DaliSystem, liNewDaliRealSensors);
             }

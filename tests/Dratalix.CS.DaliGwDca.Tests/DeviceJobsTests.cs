@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using Xunit;
@@ -64,6 +66,7 @@ namespace Dratalix.CS.DaliGwDca.Tests
             public DaliVirtualDeviceManager Virtual;
             public DaliRealDeviceManager Real;
             public DaliAssignmentManager Assignments;
+            public DeviceCommunication DeviceCommunication;
 
             public IDaliGroup Group(uint _n) => Virtual.GetDaliGroupFromInstanceNumber(_n);
             public IDaliRealDevice Ecg(byte _bShortAddress) => Real.GetDaliRealDeviceFromShortAddress(_bShortAddress);
@@ -74,11 +77,12 @@ namespace Dratalix.CS.DaliGwDca.Tests
         private Managers Load()
         {
             var m = new Managers { Database = gw.OpenDatabase() };
-            var deviceCommunication = new DeviceCommunication(gw.Log, gw.EtsInfo, gw.Project, gw.Device, m.Database.HasSecondDaliSystem());
+            var deviceCommunication = m.DeviceCommunication = new DeviceCommunication(gw.Log, gw.EtsInfo, gw.Project, gw.Device, m.Database.HasSecondDaliSystem());
             m.Virtual = new DaliVirtualDeviceManager(gw.Log, gw.Project, gw.Device, EnumDaliSystem.Dali1, m.Database);
             m.Real = new DaliRealDeviceManager(gw.Log, gw.Project, gw.Device, EnumDaliSystem.Dali1, m.Database);
             m.Assignments = new DaliAssignmentManager(gw.Log, gw.Project, gw.Device, EnumDaliSystem.Dali1, m.Database, deviceCommunication, m.Virtual, m.Real);
             m.Assignments.Init();
+            m.Real.Init(deviceCommunication);
             GatewayProject.RunAndWait<Events.LoadDaliDevicesFromEtsProjectCompleteEventArgs>(h => m.Assignments.LoadDaliDevicesCompleteEvent += h, () =>
             {
                 m.Virtual.DoLoadVirtualDaliDevicesFromEtsProject();
@@ -199,6 +203,61 @@ namespace Dratalix.CS.DaliGwDca.Tests
             Assert.Equal(new[] { "Evening", "Cinema" }, list.Select(s => s.Name));
             Assert.Equal(5, list[0].KnxSceneNumber);
             Assert.True(list.All(s => s.IsActive));
+        }
+
+        private static global::Knx.Ets.Sdk.Network.DaliEcg Ecg(uint _nLongAddress, EnumDaliDeviceType _eType, byte _bSubInfo = 0, byte _bShortAddress = 0)
+        {
+            return new global::Knx.Ets.Sdk.Network.DaliEcg(_nLongAddress, new[] { (byte)_eType }, new[] { _bSubInfo }, _bShortAddress);
+        }
+
+        /// <summary>Searches the ECGs of DALI system 1 as the ECG page does; returns the progress steps.</summary>
+        private static List<EnumSearchDaliEvgsState> Search(Managers _m)
+        {
+            var steps = new List<EnumSearchDaliEvgsState>();
+            _m.Assignments.LoadDaliDevicesFromGatewayProgressChangedEvent += (s, e) => steps.Add(((Events.LoadDaliDevicesFromGatewayProgressEventArgs)e.UserState).State);
+            GatewayProject.RunAndWait<System.ComponentModel.RunWorkerCompletedEventArgs>(h => _m.Assignments.LoadDaliDevicesFromGatewayCompleteEvent += h,
+                () => _m.Assignments.DoLoadDaliDevicesFromGateway(false, false, false));
+            return steps;
+        }
+
+        [Fact]
+        public void EcgsAreFoundOnTheGatewaySortedAndStoredAndTheGatewayIsClaimed()
+        {
+            var line = gw.Gateway.Lines[0].Ecgs;
+            line.Add(Ecg(0x010101, EnumDaliDeviceType.DT6_LED_LampControlGear, 0, 1));
+            line.Add(Ecg(0x020202, EnumDaliDeviceType.DT8_ColourControlGear, SubInformationOfDaliDeviceType8.bFLAG_COLOUR_TEMPERATURE, 2));
+            line.Add(Ecg(0x0A0A0A, EnumDaliDeviceType.DT8_ColourControlGear, 0x80));
+            var m = Load();
+
+            var steps = Search(m);
+            Assert.Equal((EnumSearchDaliEvgsState[])Enum.GetValues(typeof(EnumSearchDaliEvgsState)), steps.Distinct().ToArray());   // every step, in order
+            Assert.Equal(new byte[] { 1, 2, 3 }, m.Real.GetEnumerableOfDaliRealDevicesOrderByInstanceNumber().Select(d => d.ShortAddress).OrderBy(b => b));   // ECG 3 at SA 5 was not found
+            Assert.Equal(0x0A0A0Au, m.Ecg(3).LongAddress);
+            Assert.True(new SubInformationOfDaliDeviceType8(m.Ecg(3).GetDaliSubInfoForDaliDeviceType(EnumDaliDeviceType.DT8_ColourControlGear).RawValue).Supports_RGB);
+            Assert.Equal(0x0A0A0AL, gw[90111 + 200 + 4]);
+            ulong lProjectDeviceId = CSHelper.ToUInt64((byte[])gw[300000]);
+            Assert.NotEqual(0UL, lProjectDeviceId);
+            Assert.Equal(lProjectDeviceId, gw.Gateway.Lines[0].ProjectDeviceId);
+
+            line[1] = Ecg(0x0B0B0B, EnumDaliDeviceType.DT8_ColourControlGear, 0, 2);                    // replaced by one of its kind at its short address
+            line.Add(Ecg(0x0C0C0C, EnumDaliDeviceType.DT6_LED_LampControlGear));
+            steps = Search(m);
+            Assert.DoesNotContain(EnumSearchDaliEvgsState.UpdateProjectDeviceId, steps);
+            Assert.Equal(0x0B0B0Bu, m.Ecg(2).LongAddress);
+            Assert.Equal("ECG 2", m.Ecg(2).Name);                                                         // corrected in place
+            Assert.Equal(EnumDaliDeviceCommissioningState.dcsCommissioningRequired, m.Ecg(2).CommissioningState);
+            Assert.Equal(0x0C0C0Cu, m.Ecg(4).LongAddress);
+            Assert.Equal(4, m.Real.GetEnumerableOfDaliRealDevicesOrderByInstanceNumber().Count());
+
+            line.Add(Ecg(0x0D0D0D, EnumDaliDeviceType.DT6_LED_LampControlGear));
+            bool fCancelled = false;
+            GatewayProject.RunAndWait<System.ComponentModel.RunWorkerCompletedEventArgs>(h => m.Assignments.LoadDaliDevicesFromGatewayCompleteEvent += (s, e) => { fCancelled = e.Cancelled; h(s, e); }, () =>
+            {
+                m.Assignments.DoLoadDaliDevicesFromGateway(false, false, false);
+                m.Assignments.DoCancelLoadDaliDevicesFromGateway();
+            });
+            Assert.True(fCancelled);
+            Assert.Null(m.Ecg(5));
         }
     }
 }

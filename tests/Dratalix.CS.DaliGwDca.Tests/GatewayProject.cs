@@ -22,6 +22,8 @@ namespace Dratalix.CS.DaliGwDca.Tests
         public IDevice Device { get; }
         public ILogger Log { get; } = new CSLoggerEts("Tests");
         public IEtsInfo EtsInfo { get; }
+        /// <summary>The gateway hardware's stand-in, on the project's bus at the device's address.</summary>
+        public global::Knx.Ets.Sdk.Network.DaliGateway Gateway { get; }
 
         public GatewayProject(byte _bProductVersion = 2)
         {
@@ -32,6 +34,24 @@ namespace Dratalix.CS.DaliGwDca.Tests
             Device = new EnumerableDeviceAdapter(new[] { EtsDevice }).Single();
             EtsInfo = new CSEtsInfo(Log, Context, "Tests");
             this[200005] = (long)_bProductVersion;
+            Gateway = new global::Knx.Ets.Sdk.Network.DaliGateway(EtsDevice);
+            EtsProject.Bus.Attach(0x1105, Gateway.BusDevice);
+            SynchronizationContext.SetSynchronizationContext(new UiThreadContext());
+        }
+
+        /// <summary>
+        /// Runs the workers' completions one at a time, as ETS's UI thread does.
+        /// </summary>
+        private sealed class UiThreadContext : SynchronizationContext
+        {
+            private static readonly object s_gate = new object();
+
+            public override void Post(SendOrPostCallback _callback, object _state)
+            {
+                ThreadPool.QueueUserWorkItem(_ => { lock (s_gate) { SetSynchronizationContext(this); _callback(_state); } });
+            }
+
+            public override SynchronizationContext CreateCopy() => this;
         }
 
         /// <summary>The value the ETS device holds for a numeric parameter id.</summary>

@@ -134,13 +134,14 @@ namespace Knx.Ets.Sdk.Network
 
       public byte[] ReadProperty(byte _bObjectIndex, byte _bPropertyId, PropType _eType, ushort _wStartElement, ushort _wCount, uint _dwBytesToRead)
       {
-         return GetProperty(_bObjectIndex, _bPropertyId).Read(_wStartElement, _wCount);
+         lock (Connected)
+            return GetProperty(_bObjectIndex, _bPropertyId).Read(_wStartElement, _wCount);
       }
 
       public void WriteProperty(byte _bObjectIndex, byte _bPropertyId, PropType _eType, ushort _wStartElement, ushort _wCount, byte[] _baData, byte[] _baMask, WriteOptions _eOptions)
       {
-         InterfaceObjectProperty property = GetProperty(_bObjectIndex, _bPropertyId);
-         property.Write(_wStartElement, _wCount, _baData, _baMask);
+         lock (Connected)
+            GetProperty(_bObjectIndex, _bPropertyId).Write(_wStartElement, _wCount, _baData, _baMask);
       }
 
       public PropertyDescriptor ReadPropertyDescriptorById(byte _bObjectIndex, byte _bPropertyId)
@@ -151,12 +152,14 @@ namespace Knx.Ets.Sdk.Network
 
       public byte InvokeFunctionProperty(byte _bObjectIndex, byte _bPropertyId, byte[] _baCommand, ref byte[] _baReturned)
       {
-         return GetFunctionProperty(_bObjectIndex, _bPropertyId).Invoke(_baCommand, ref _baReturned);
+         lock (Connected)
+            return GetFunctionProperty(_bObjectIndex, _bPropertyId).Invoke(_baCommand, ref _baReturned);
       }
 
       public byte ReadFunctionProperty(byte _bObjectIndex, byte _bPropertyId, byte[] _baCommand, ref byte[] _baReturned)
       {
-         return GetFunctionProperty(_bObjectIndex, _bPropertyId).ReadState(_baCommand, ref _baReturned);
+         lock (Connected)
+            return GetFunctionProperty(_bObjectIndex, _bPropertyId).ReadState(_baCommand, ref _baReturned);
       }
 
       private BusDevice Connected

@@ -125,6 +125,11 @@ namespace Knx.Ets.Sdk.Network
       /// </summary>
       public byte[] Value { get; }
 
+      /// <summary>
+      /// Called after each write with its start element and count, as a device reacts to a write.
+      /// </summary>
+      public Action<ushort, ushort> Written { get; set; }
+
       public byte[] Read(ushort _wStartElement, ushort _wCount)
       {
          int nOffset = GetOffset(_wStartElement, _wCount);
@@ -151,6 +156,7 @@ namespace Knx.Ets.Sdk.Network
             byte bMask = (_baMask != null && i < _baMask.Length) ? _baMask[i] : (byte)0xFF;
             Value[nOffset + i] = (byte)((Value[nOffset + i] & ~bMask) | (_baData[i] & bMask));
          }
+         Written?.Invoke(_wStartElement, _wCount);
       }
 
       private int GetOffset(ushort _wStartElement, ushort _wCount)
