@@ -41,9 +41,11 @@ namespace Dratalix.CS.DaliGwDca.Views
 
         /// <summary>
         /// True from the start of a search or commissioning until the user closes its progress
-        /// view; the buttons stay disabled meanwhile.
+        /// view; the buttons stay disabled meanwhile, and the gateway functions of the DALI system
+        /// report the function (m_eFunctionId) as an active call, so the other pages wait.
         /// </summary>
         private bool m_fFunctionIsActive;
+        private EnumDaliSystemFunctionIdDaliCommissioning m_eFunctionId;
         private bool m_fGatewayFunctionCallIsActive;
 
         private Point m_ptDragStart;
@@ -135,6 +137,7 @@ namespace Dratalix.CS.DaliGwDca.Views
 
             this.HideRealDevicesSearchProgressView();
             this.SetEnabledStateOfButtons();
+            this.ShowCommissioningRequired(m_daliRealDeviceManager.IsCommissioningRequired);
 
             _log.Debug("Function '{0}.{1}(...)' End", GetType().Name, new StackFrame().GetMethod().Name);
         }
@@ -204,6 +207,7 @@ namespace Dratalix.CS.DaliGwDca.Views
 
             m_daliRealDeviceManager.DaliDevicesChanged += OnDaliDeviceManager_DaliDevicesChanged;
             m_daliRealDeviceManager.RealDeviceChanged += OnDaliRealDeviceManager_RealDeviceChanged;
+            m_daliRealDeviceManager.CommissioningRequiredChanged += OnDaliRealDeviceManager_CommissioningRequiredChanged;
             m_daliVirtualDeviceManager.VirtualDeviceChanged += OnDaliVirtualDeviceManager_VirtualDeviceChanged;
 
             m_gatewayFunctions.FunctionCallIsActiveChanged += OnGatewayFunctions_FunctionCallIsActiveChanged;
@@ -220,6 +224,7 @@ namespace Dratalix.CS.DaliGwDca.Views
 
             m_daliRealDeviceManager.DaliDevicesChanged -= OnDaliDeviceManager_DaliDevicesChanged;
             m_daliRealDeviceManager.RealDeviceChanged -= OnDaliRealDeviceManager_RealDeviceChanged;
+            m_daliRealDeviceManager.CommissioningRequiredChanged -= OnDaliRealDeviceManager_CommissioningRequiredChanged;
             m_daliVirtualDeviceManager.VirtualDeviceChanged -= OnDaliVirtualDeviceManager_VirtualDeviceChanged;
 
             m_gatewayFunctions.FunctionCallIsActiveChanged -= OnGatewayFunctions_FunctionCallIsActiveChanged;
@@ -253,14 +258,14 @@ namespace Dratalix.CS.DaliGwDca.Views
 
         private void OnBtnSearchDevices_Click(object sender, RoutedEventArgs e)
         {
-            this.StartFunction(Properties.Resources.sHintSearchDevicesProgressSearchDaliEvgs, true);
+            this.StartFunction(Properties.Resources.sHintSearchDevicesProgressSearchDaliEvgs, true, EnumDaliSystemFunctionIdDaliCommissioning.SearchDaliEvgs);
 
             m_daliAssignmentManager.DoLoadDaliDevicesFromGateway(false, GetPartialCommissioning(), false);
         }
 
         private void OnBtnCommissioning_Click(object sender, RoutedEventArgs e)
         {
-            this.StartFunction(Properties.Resources.sHintCommissionDevicesProgress, false);
+            this.StartFunction(Properties.Resources.sHintCommissionDevicesProgress, false, EnumDaliSystemFunctionIdDaliCommissioning.UpdateDaliGroupAssignments);
 
             m_daliAssignmentManager.DoCommissioning(m_deviceCommunication, false, GetPartialCommissioning());
         }
@@ -378,6 +383,7 @@ namespace Dratalix.CS.DaliGwDca.Views
 
             m_fFunctionIsActive = false;
             this.SetEnabledStateOfButtons();
+            this.FireEventFunctionCallIsActiveChanged(false);
         }
 
         private void OnAssignmentManager_LoadDaliDevicesComplete(object sender, LoadDaliDevicesFromEtsProjectCompleteEventArgs e)
@@ -534,6 +540,17 @@ namespace Dratalix.CS.DaliGwDca.Views
             }
         }
 
+        private void OnDaliRealDeviceManager_CommissioningRequiredChanged(object sender, CommissioningRequiredChangedEventArgs e)
+        {
+            if (!this.Dispatcher.CheckAccess())
+            {
+                this.Dispatcher.Invoke((Action<object, CommissioningRequiredChangedEventArgs>)OnDaliRealDeviceManager_CommissioningRequiredChanged, sender, e);
+                return;
+            }
+
+            this.ShowCommissioningRequired(e.IsCommissioningRequired);
+        }
+
         private void OnDaliVirtualDeviceManager_VirtualDeviceChanged(object sender, VirtualDeviceChangedEventArgs e)
         {
             if (!this.Dispatcher.CheckAccess())
@@ -576,10 +593,12 @@ namespace Dratalix.CS.DaliGwDca.Views
         /// Shows the progress view in place of the found devices and disables the buttons until
         /// the user closes it.
         /// </summary>
-        private void StartFunction(string _sHintText, bool _fShowNumberOfDevices)
+        private void StartFunction(string _sHintText, bool _fShowNumberOfDevices, EnumDaliSystemFunctionIdDaliCommissioning _eFunctionId)
         {
             m_fFunctionIsActive = true;
+            m_eFunctionId = _eFunctionId;
             this.SetEnabledStateOfButtons();
+            this.FireEventFunctionCallIsActiveChanged(true);
 
             ucRealDevicesSearchProgressView.ClearProgressLabels();
             ucRealDevicesSearchProgressView.SetHintText(_sHintText);
@@ -617,10 +636,23 @@ namespace Dratalix.CS.DaliGwDca.Views
             ucRealDevicesSearchProgressView.EnableBtnClose();
         }
 
+        /// <summary>
+        /// Fired on the gateway functions of this DALI system, as the sensor page does for its search.
+        /// </summary>
+        private void FireEventFunctionCallIsActiveChanged(bool _fIsActive)
+        {
+            m_gatewayFunctions.GetDaliSystem(m_eDaliSystem).FireEventFunctionCallIsActiveChanged((int)EnumGatewayFunctionType.DaliSystemDaliCommissioning, (int)m_eFunctionId, _fIsActive);
+        }
+
         private void HideRealDevicesSearchProgressView()
         {
             ucRealDevicesSearchProgressView.Hide();
             gridRealDevices.Visibility = Visibility.Visible;
+        }
+
+        private void ShowCommissioningRequired(bool _fIsCommissioningRequired)
+        {
+            tbCommissioningRequired.Visibility = _fIsCommissioningRequired ? Visibility.Visible : Visibility.Collapsed;
         }
 
         private void SetEnabledStateOfButtons()
@@ -660,7 +692,8 @@ namespace Dratalix.CS.DaliGwDca.Views
 
         /// <summary>
         /// Lists the found devices by short address; a device's selection is kept from its
-        /// IsSelected flag. Assigned devices are marked with the name of what they are assigned to.
+        /// IsSelected flag. Assigned devices are marked with the name of what they are assigned to:
+        /// for a device in a group, the group of its container.
         /// </summary>
         private void UpdateRealDevicesView()
         {
@@ -679,7 +712,7 @@ namespace Dratalix.CS.DaliGwDca.Views
                 string sText = string.Format("{0,2}  {1}", realDevice.ShortAddress, sName);
                 if (realDevice.IsAssigned)
                 {
-                    sText += "  \u2192 " + string.Join(", ", realDevice.AssignedVirtualDevices.Select(vd => vd.Name));
+                    sText += "  \u2192 " + string.Join(", ", realDevice.AssignedVirtualDevices.Select(vd => vd is IDaliRealDeviceContainer container ? container.DaliGroup.Name : vd.Name));
                 }
 
                 var item = new ListBoxItem { Content = sText, Tag = realDevice };

@@ -13,7 +13,8 @@ namespace Dratalix.CS.DaliGwDca.Views
     /// One DALI system's test page: all devices on or off, each projected group and single device
     /// switched and dimmed, each scene activated or learnt, through the gateway-function commands.
     /// The lists follow the managers' loads from the ETS project; the device managers are loaded by
-    /// the commissioning page, this page loads the scenes.
+    /// the commissioning page, this page loads the scenes. A call that finds no connection or that
+    /// the gateway refuses shows its error until the next call starts.
     /// </summary>
     public partial class DaliSystemTestView : UserControl, IDisposable
     {
@@ -106,6 +107,8 @@ namespace Dratalix.CS.DaliGwDca.Views
             m_daliVirtualDeviceManager.LoadDaliDevicesFromEtsProjectCompleteEvent += OnDaliVirtualDeviceManager_LoadDaliDevicesFromEtsProjectComplete;
             m_daliVirtualDeviceManager.VirtualDeviceChanged += OnDaliVirtualDeviceManager_VirtualDeviceChanged;
             m_daliSceneManager.LoadDaliScenesCompleteEvent += OnDaliSceneManager_LoadDaliScenesComplete;
+            m_gatewayFunctions.UpdateConnectionState += OnGatewayFunctions_UpdateConnectionState;
+            m_gatewayFunctions.UpdateGatewayFunctionState += OnGatewayFunctions_UpdateGatewayFunctionState;
         }
 
         private void UnregisterEventHandler()
@@ -113,6 +116,8 @@ namespace Dratalix.CS.DaliGwDca.Views
             m_daliVirtualDeviceManager.LoadDaliDevicesFromEtsProjectCompleteEvent -= OnDaliVirtualDeviceManager_LoadDaliDevicesFromEtsProjectComplete;
             m_daliVirtualDeviceManager.VirtualDeviceChanged -= OnDaliVirtualDeviceManager_VirtualDeviceChanged;
             m_daliSceneManager.LoadDaliScenesCompleteEvent -= OnDaliSceneManager_LoadDaliScenesComplete;
+            m_gatewayFunctions.UpdateConnectionState -= OnGatewayFunctions_UpdateConnectionState;
+            m_gatewayFunctions.UpdateGatewayFunctionState -= OnGatewayFunctions_UpdateGatewayFunctionState;
         }
 
         /// <summary>
@@ -168,6 +173,38 @@ namespace Dratalix.CS.DaliGwDca.Views
             }
 
             this.UpdateScenesView();
+        }
+
+        /// <summary>
+        /// Each connection update of this DALI system shows its error, or clears the shown one; a
+        /// call reports its connection before its function error.
+        /// </summary>
+        private void OnGatewayFunctions_UpdateConnectionState(object sender, UpdateConnectionStateEventArgs e)
+        {
+            if (!this.Dispatcher.CheckAccess())
+            {
+                this.Dispatcher.Invoke((Action<object, UpdateConnectionStateEventArgs>)OnGatewayFunctions_UpdateConnectionState, sender, e);
+                return;
+            }
+
+            if (e.DaliSystem == m_eDaliSystem)
+            {
+                tbCallState.Text = e.Error?.Message ?? string.Empty;
+            }
+        }
+
+        private void OnGatewayFunctions_UpdateGatewayFunctionState(object sender, UpdateGatewayFunctionStateEventArgs e)
+        {
+            if (!this.Dispatcher.CheckAccess())
+            {
+                this.Dispatcher.Invoke((Action<object, UpdateGatewayFunctionStateEventArgs>)OnGatewayFunctions_UpdateGatewayFunctionState, sender, e);
+                return;
+            }
+
+            if (e.DaliSystem == m_eDaliSystem && e.FuncError != null)
+            {
+                tbCallState.Text = e.FuncError.Message;
+            }
         }
 
         /// <summary>

@@ -3,8 +3,9 @@
  * version. Init switches the thread culture, fills the headline with the application name and
  * version, collapses the sensor commissioning row for product versions below 2, and wires the six
  * buttons. Each click becomes a NavigateToViewCalled event carrying the target EnumView, so
- * subscribers decide how the view actually changes. Until Init runs, no labels are set and no
- * button does anything. Dispose detaches the same handlers that Init attached.
+ * subscribers decide how the view actually changes. Until Init runs, the headline and version
+ * are empty and no button does anything; the rows' texts are in the XAML. Dispose detaches the
+ * same handlers that Init attached.
  */
 using Dratalix.CS.DaliGwDca.Events;
 using System;
@@ -48,8 +49,8 @@ namespace Dratalix.CS.DaliGwDca.Views
 
             this.m_fDisposed = false;
 
-            // Real values arrive only through Init; the constructor leaves labels empty and
-            // buttons unwired.
+            // Real values arrive only through Init; the constructor leaves headline and version
+            // empty and buttons unwired.
             this.m_log = null;
             this.m_etsInfo = null;
             this.m_bProductVersion = 1;
