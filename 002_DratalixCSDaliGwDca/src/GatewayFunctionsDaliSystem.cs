@@ -4,6 +4,7 @@ using Dratalix.Knx.Ets.Common.Types;
 using Dratalix.Knx.Ets.Sdk.Network;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
 
 namespace Dratalix.CS.DaliGwDca
@@ -525,13 +526,30 @@ namespace Dratalix.CS.DaliGwDca
         /// </summary>
         public async Task<CallGatewayFunctionErrors> IdentifySelectedDaliRealSensors(List<IDaliRealSensor> _liDaliRealSensors, EnumIdentify _eIdentify)
         {
-            var bitArraySelectedControlDevices = new BitArrayExtended(CreateSelectionOfControlDevices(_liDaliRealSensors));
+            var bitArraySelectedControlDevices = new BitArrayExtended(CreateSelection(_liDaliRealSensors?.Select(_daliRealSensor => _daliRealSensor.ShortAddress)));
 
             CallGatewayFunctionErrors errResult = await CallDaliTestFunctionAsync(EnumDaliSystemFunctionIdDaliTest.IdentifySelectedDaliRealSensors,
                 (_devMgmnt) => CSPropertyAccessDaliSystem.InvokeFunctionPropertyIdentifySelectedControlDevices(_devMgmnt, ObjectIndex, bitArraySelectedControlDevices, _eIdentify));
 
             bool fSequenceIsActive = (_eIdentify == EnumIdentify.Start && !errResult.HasError);
             FireEventFunctionSequenceIsActiveChanged((int)EnumGatewayFunctionType.DaliSystemDaliTest, (int)EnumDaliSystemFunctionIdDaliTest.IdentifySelectedDaliRealSensors, fSequenceIsActive);
+
+            return errResult;
+        }
+
+        /// <summary>
+        /// Starts or stops blinking the EVGs of the list, selected by their short address; a null
+        /// list selects all EVGs. Blinking is a function sequence as identifying is.
+        /// </summary>
+        public async Task<CallGatewayFunctionErrors> BlinkSelectedDaliRealDevices(List<IDaliRealDevice> _liDaliRealDevices, EnumBlink _eBlink)
+        {
+            var bitArraySelectedEvgs = new BitArrayExtended(CreateSelection(_liDaliRealDevices?.Select(_daliRealDevice => _daliRealDevice.ShortAddress)));
+
+            CallGatewayFunctionErrors errResult = await CallDaliTestFunctionAsync(EnumDaliSystemFunctionIdDaliTest.BlinkSelectedDaliRealDevices,
+                (_devMgmnt) => CSPropertyAccessDaliSystem.InvokeFunctionPropertyBlinkSelectedEvgs(_devMgmnt, ObjectIndex, bitArraySelectedEvgs, _eBlink));
+
+            bool fSequenceIsActive = (_eBlink == EnumBlink.Start && !errResult.HasError);
+            FireEventFunctionSequenceIsActiveChanged((int)EnumGatewayFunctionType.DaliSystemDaliTest, (int)EnumDaliSystemFunctionIdDaliTest.BlinkSelectedDaliRealDevices, fSequenceIsActive);
 
             return errResult;
         }
@@ -613,20 +631,19 @@ namespace Dratalix.CS.DaliGwDca
         }
 
         /// <summary>
-        /// The 8-byte selection of control devices, one bit per short address 1..64 (short address
-        /// n is bit (n - 1) % 8 of byte (n - 1) / 8); null selects all.
+        /// The 8-byte selection of EVGs or control devices, one bit per short address 1..64 (short
+        /// address n is bit (n - 1) % 8 of byte (n - 1) / 8); null selects all.
         /// </summary>
-        private static byte[] CreateSelectionOfControlDevices(List<IDaliRealSensor> _liDaliRealSensors)
+        private static byte[] CreateSelection(IEnumerable<byte> _shortAddresses)
         {
-            if (_liDaliRealSensors == null)
+            if (_shortAddresses == null)
             {
                 return CSHelper.CreateAndInitByteArrayWith0xFF(8);
             }
 
             byte[] baSelection = new byte[8];
-            foreach (IDaliRealSensor daliRealSensor in _liDaliRealSensors)
+            foreach (byte bShortAddress in _shortAddresses)
             {
-                byte bShortAddress = daliRealSensor.ShortAddress;
                 if (bShortAddress >= DaliConst.bETS_SHORT_ADDRESS_MIN && bShortAddress <= DaliConst.bETS_SHORT_ADDRESS_MAX)
                 {
                     baSelection[(bShortAddress - 1) / 8] |= (byte)(1 << ((bShortAddress - 1) % 8));

@@ -78,5 +78,6 @@ namespace Dratalix.CS.DaliGwDca
         /// A null list with EnumIdentify.Stop stops identifying.
         /// </summary>
         Task<CallGatewayFunctionErrors> IdentifySelectedDaliRealSensors(List<IDaliRealSensor> _liDaliRealSensors, EnumIdentify _eIdentify);
+        Task<CallGatewayFunctionErrors> BlinkSelectedDaliRealDevices(List<IDaliRealDevice> _liDaliRealDevices, EnumBlink _eBlink);
     }
 }
