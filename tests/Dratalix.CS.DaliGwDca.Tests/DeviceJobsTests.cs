@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
+using Dratalix.CS.DaliGwDca.Events;
+using Dratalix.CS.DaliGwDca.Exceptions;
 using Xunit;
 
 namespace Dratalix.CS.DaliGwDca.Tests
@@ -258,6 +260,121 @@ namespace Dratalix.CS.DaliGwDca.Tests
             });
             Assert.True(fCancelled);
             Assert.Null(m.Ecg(5));
+        }
+
+        /// <summary>The ECGs of the project, on the gateway's line 1 at the given short addresses.</summary>
+        private global::Knx.Ets.Sdk.Network.DaliLine LineWithTheProjectsEcgs(byte _bSa1, byte _bSa2, byte _bSa5)
+        {
+            var line = gw.Gateway.Lines[0];
+            line.Ecgs.Add(Ecg(0x010101, EnumDaliDeviceType.DT6_LED_LampControlGear, 0, _bSa1));
+            line.Ecgs.Add(Ecg(0x020202, EnumDaliDeviceType.DT8_ColourControlGear, SubInformationOfDaliDeviceType8.bFLAG_COLOUR_TEMPERATURE, _bSa2));
+            line.Ecgs.Add(Ecg(0x050505, EnumDaliDeviceType.DT6_LED_LampControlGear, 0, _bSa5));
+            return line;
+        }
+
+        private static Exception SearchError(Managers _m)
+        {
+            Exception error = null;
+            GatewayProject.RunAndWait<System.ComponentModel.RunWorkerCompletedEventArgs>(h => _m.Assignments.LoadDaliDevicesFromGatewayCompleteEvent += (s, e) => { error = e.Error; h(s, e); },
+                () => _m.Assignments.DoLoadDaliDevicesFromGateway(false, false, false));
+            return error;
+        }
+
+        [Fact]
+        public void AGatewayOfAnotherHardwareTypeOrOfAnotherProjectIsRefused()
+        {
+            var line = LineWithTheProjectsEcgs(0, 0, 0);
+            var m = Load();
+            byte[] baHardwareType = gw.Gateway.BusDevice.GetInterfaceObject(0).GetProperty(global::Knx.Ets.Sdk.Network.DaliGateway.bPID_HARDWARE_TYPE).Value;
+
+            baHardwareType[5]++;
+            Assert.IsType<Exceptions.InvalidHardwareTypeException>(SearchError(m));
+            baHardwareType[5]--;
+            line.ProjectDeviceId = 0x123456789ABC;
+            Assert.IsType<Exceptions.InvalidProjectDeviceIdException>(SearchError(m));
+            Assert.All(line.Ecgs, e => Assert.Equal(0, e.ShortAddress));
+
+            gw[300000] = CSHelper.To6ByteArray(0x123456789ABC);
+            Assert.Null(SearchError(m));
+            Assert.Equal(new byte[] { 1, 2, 3 }, line.Ecgs.Select(e => e.ShortAddress));
+        }
+
+        [Fact]
+        public void DevicesAndGroupsAreCommissionedIntoTheGateway()
+        {
+            var line = LineWithTheProjectsEcgs(0, 0, 0);
+            var m = Load();
+
+            GatewayProject.RunAndWait<System.ComponentModel.RunWorkerCompletedEventArgs>(h => m.Assignments.CommissionDaliDevicesCompleteEvent += h,
+                () => m.Assignments.DoCommissioning(m.DeviceCommunication, false, false));
+
+            Assert.Equal(new byte[] { 1, 2, 5 }, line.Ecgs.Select(e => e.ShortAddress));
+            Assert.Equal(0x050505u, line.LongAddressAt(0xD2, 5));
+            Assert.Equal(new[] { 1 }, line.Ecg(1).Groups);
+            Assert.Empty(line.Ecg(5).Groups);
+            Assert.False(m.Real.IsCommissioningRequired);
+            Assert.Equal(EnumDaliDeviceCommissioningState.dcsCommissioned, m.Ecg(5).CommissioningState);
+        }
+
+        [Fact]
+        public void SelectedEcgsBlinkAndTheEcgsAreReset()
+        {
+            var line = LineWithTheProjectsEcgs(1, 2, 5);
+            var m = Load();
+            var gatewayFunctions = m.DeviceCommunication.GatewayFunctions.GetDaliSystem(EnumDaliSystem.Dali1);
+
+            m.Ecg(1).IsSelected = m.Ecg(5).IsSelected = true;
+            var selected = new List<IDaliRealDevice>();
+            m.Real.GetSelectedDaliRealDevices(ref selected);
+            Assert.False(gatewayFunctions.BlinkSelectedDaliRealDevices(selected, EnumBlink.Start).Result.HasError);
+            Assert.Equal(new[] { true, false, true }, line.Ecgs.Select(e => e.IsBlinking));
+            Assert.False(gatewayFunctions.BlinkSelectedDaliRealDevices(null, EnumBlink.Stop).Result.HasError);
+            Assert.DoesNotContain(line.Ecgs, e => e.IsBlinking);
+
+            // The gateway's part of CallResetDaliEvgsCommand (the command itself asks through message boxes whose caption
+            // comes from DaliGwDca, a class that Mono can't load for its WPF field).
+            Assert.True(gatewayFunctions.ResetDaliEvgs().Result.Success);
+            Assert.All(line.Ecgs, e => Assert.Equal(0, e.ShortAddress));
+            ulong lProjectDeviceId = CSInterfaceObjectDaliSystem.GenerateProjectDeviceId();
+            Assert.False(gatewayFunctions.SetProjectDeviceId(lProjectDeviceId).Result.HasError);
+            Assert.Equal(lProjectDeviceId, line.ProjectDeviceId);
+        }
+
+        [Fact]
+        public void TheDaliTestCommandsReachTheEcgsAndAnErrorOfTheGatewayIsReported()
+        {
+            var line = LineWithTheProjectsEcgs(1, 2, 5);
+            line.InterfaceObject.GetProperty(0xD3).Value[0] = 0x01 | 0x10;                   // group 1: SA 1 and 5
+            var m = Load();
+            var functions = m.DeviceCommunication.GatewayFunctions;
+            var gatewayFunctions = functions.GetDaliSystem(EnumDaliSystem.Dali1);
+            GatewayFunctionException funcError = null;
+            gatewayFunctions.UpdateGatewayFunctionState += (s, e) => funcError = e.FuncError;
+            void Call(System.Windows.Input.ICommand _command, object _parameter = null) =>
+                GatewayProject.RunAndWait<FunctionCallIsActiveChangedEventArgs>(h => gatewayFunctions.FunctionCallIsActiveChanged += (s, e) => { if (!e.IsActive) h(s, e); }, () => _command.Execute(_parameter));
+
+            Call(new CallSwitchDaliGroupCommand(functions, EnumDaliSystem.Dali1, m.Group(1), EnumSwitch.On));
+            Assert.Equal(new[] { true, false, true }, line.Ecgs.Select(e => e.IsOn));
+            Call(new CallSetDaliGroupBrightnessCommand(functions, EnumDaliSystem.Dali1, m.Group(1)), (byte)40);
+            Assert.Equal(new byte[] { 40, 0, 40 }, line.Ecgs.Select(e => e.Brightness));
+            Call(new CallSwitchAllDaliDevicesCommand(functions, EnumDaliSystem.Dali1, EnumSwitch.Off));
+            Assert.DoesNotContain(line.Ecgs, e => e.IsOn);
+            Assert.False(gatewayFunctions.SwitchDaliRealDevice(m.Ecg(2), EnumSwitch.On).Result.HasError);
+            Assert.False(gatewayFunctions.SetDaliRealDeviceColourTempAndBrightness(m.Ecg(2), 2700, 60).Result.HasError);
+            Assert.False(gatewayFunctions.SetDaliRealDeviceColourAndBrightness(m.Ecg(5), EnumColourType.Rgbw, 0x11223344, 80).Result.HasError);
+            Assert.Equal((true, (ushort)2700, (byte)60), (line.Ecg(2).IsOn, line.Ecg(2).ColourTemperature, line.Ecg(2).Brightness));
+            Assert.Equal((0x11223344u, (byte)1, (byte)80), (line.Ecg(5).Colour, line.Ecg(5).ColourType, line.Ecg(5).Brightness));
+
+            var scene = new DaliScene(1, "Evening", 5, true);
+            Call(new CallLearnDaliSceneCommand(functions, EnumDaliSystem.Dali1, scene));
+            Assert.False(gatewayFunctions.SetDaliRealDeviceBrightness(m.Ecg(2), 0).Result.HasError);
+            Call(new CallActivateDaliSceneCommand(functions, EnumDaliSystem.Dali1, scene));
+            Assert.Equal((true, (byte)60), (line.Ecg(2).IsOn, line.Ecg(2).Brightness));
+
+            line.ErrorState = (byte)EnumDaliSystemFunctionState.StandbyPowerOff;
+            Call(new CallSwitchAllDaliDevicesCommand(functions, EnumDaliSystem.Dali1, EnumSwitch.On));
+            Assert.Equal(EnumDaliSystemFunctionState.StandbyPowerOff, GatewayFunctionsDaliSystem.GetFunctionState((Exceptions.InvalidGatewayFunctionCallException)funcError.InnerException));
+            Assert.False(line.Ecg(1).IsOn);
         }
     }
 }
