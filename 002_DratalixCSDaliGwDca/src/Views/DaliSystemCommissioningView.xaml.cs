@@ -19,7 +19,7 @@ namespace Dratalix.CS.DaliGwDca.Views
     /// right. Found devices are assigned by drag and drop or with the assign button, searched for
     /// with "Search devices" (progress in RealDevicesSearchProgressView) and written to the
     /// gateway with "Commission". The options menu holds partial commissioning, the projected
-    /// name and the DALI reset of the EVGs.
+    /// name and the DALI reset of the EVGs. "Blink selected" makes the selected found devices blink.
     /// </summary>
     public partial class DaliSystemCommissioningView : UserControl, IDisposable, ICanFireUseProjectedNameChangedEvent
     {
@@ -156,6 +156,8 @@ namespace Dratalix.CS.DaliGwDca.Views
             btnDeAssign.Click += OnBtnDeAssign_Click;
             cbUseProjectedName.Click += OnCbUseProjectedName_Click;
             mnuiDaliReset.Click += OnMenuItemDaliReset_Click;
+            tbBlinkSelected.Checked += OnTbBlinkSelected_CheckChanged;
+            tbBlinkSelected.Unchecked += OnTbBlinkSelected_CheckChanged;
 
             lbRealDevices.SelectionChanged += OnLbRealDevices_SelectionChanged;
             lbRealDevices.PreviewMouseLeftButtonDown += OnLbRealDevices_PreviewMouseLeftButtonDown;
@@ -180,6 +182,8 @@ namespace Dratalix.CS.DaliGwDca.Views
             btnDeAssign.Click -= OnBtnDeAssign_Click;
             cbUseProjectedName.Click -= OnCbUseProjectedName_Click;
             mnuiDaliReset.Click -= OnMenuItemDaliReset_Click;
+            tbBlinkSelected.Checked -= OnTbBlinkSelected_CheckChanged;
+            tbBlinkSelected.Unchecked -= OnTbBlinkSelected_CheckChanged;
 
             lbRealDevices.SelectionChanged -= OnLbRealDevices_SelectionChanged;
             lbRealDevices.PreviewMouseLeftButtonDown -= OnLbRealDevices_PreviewMouseLeftButtonDown;
@@ -245,26 +249,37 @@ namespace Dratalix.CS.DaliGwDca.Views
         }
 
         /// <summary>
-        /// Nothing on this page makes the found devices blink, so there is no blinking to stop.
+        /// Stops the blinking that "Blink selected" started and unchecks the toggle without its
+        /// handler; the returned task ends when the stop has been sent. With the toggle off there
+        /// is nothing to stop.
         /// </summary>
         public Task DeactivateBlinkingOfSelectedDaliRealDevices()
         {
-            return Task.FromResult(0);
+            if (tbBlinkSelected.IsChecked != true)
+                return Task.FromResult(0);
+
+            this.ResetBlinkSelected();
+
+            return this.BlinkSelectedDaliRealDevices(EnumBlink.Stop);
         }
 
         #endregion
 
         #region Event handler
 
-        private void OnBtnSearchDevices_Click(object sender, RoutedEventArgs e)
+        private async void OnBtnSearchDevices_Click(object sender, RoutedEventArgs e)
         {
+            await this.DeactivateBlinkingOfSelectedDaliRealDevices();
+
             this.StartFunction(Properties.Resources.sHintSearchDevicesProgressSearchDaliEvgs, true, EnumDaliSystemFunctionIdDaliCommissioning.SearchDaliEvgs);
 
             m_daliAssignmentManager.DoLoadDaliDevicesFromGateway(false, GetPartialCommissioning(), false);
         }
 
-        private void OnBtnCommissioning_Click(object sender, RoutedEventArgs e)
+        private async void OnBtnCommissioning_Click(object sender, RoutedEventArgs e)
         {
+            await this.DeactivateBlinkingOfSelectedDaliRealDevices();
+
             this.StartFunction(Properties.Resources.sHintCommissionDevicesProgress, false, EnumDaliSystemFunctionIdDaliCommissioning.UpdateDaliGroupAssignments);
 
             m_daliAssignmentManager.DoCommissioning(m_deviceCommunication, false, GetPartialCommissioning());
@@ -311,8 +326,10 @@ namespace Dratalix.CS.DaliGwDca.Views
             UseProjectedNameChanged?.Invoke(this, new UseProjectedNameChangedEventArgs(m_eDaliSystem, fUseProjectedName));
         }
 
-        private void OnMenuItemDaliReset_Click(object sender, RoutedEventArgs e)
+        private async void OnMenuItemDaliReset_Click(object sender, RoutedEventArgs e)
         {
+            await this.DeactivateBlinkingOfSelectedDaliRealDevices();
+
             if (m_cmdCallResetDaliEvgs.CanExecute(null))
             {
                 m_cmdCallResetDaliEvgs.Execute(null);
@@ -324,6 +341,10 @@ namespace Dratalix.CS.DaliGwDca.Views
             this.UpdateDevicesViews();
         }
 
+        /// <summary>
+        /// While "Blink selected" is on, the new selection blinks, as the sensor page identifies
+        /// its new selection.
+        /// </summary>
         private void OnLbRealDevices_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             foreach (ListBoxItem item in lbRealDevices.Items)
@@ -332,6 +353,27 @@ namespace Dratalix.CS.DaliGwDca.Views
             }
 
             this.SetEnabledStateOfButtons();
+
+            if (tbBlinkSelected.IsChecked == true)
+            {
+                this.OnTbBlinkSelected_CheckChanged(tbBlinkSelected, e);
+            }
+        }
+
+        /// <summary>
+        /// Checked: the selected found devices blink; a failed start unchecks the toggle again
+        /// without sending a stop. Unchecked: the blinking is stopped.
+        /// </summary>
+        private async void OnTbBlinkSelected_CheckChanged(object sender, RoutedEventArgs e)
+        {
+            if (tbBlinkSelected.IsChecked != true)
+            {
+                await this.BlinkSelectedDaliRealDevices(EnumBlink.Stop);
+            }
+            else if ((await this.BlinkSelectedDaliRealDevices(EnumBlink.Start)).HasError)
+            {
+                this.ResetBlinkSelected();
+            }
         }
 
         private void OnLbRealDevices_PreviewMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
@@ -644,6 +686,32 @@ namespace Dratalix.CS.DaliGwDca.Views
             m_gatewayFunctions.GetDaliSystem(m_eDaliSystem).FireEventFunctionCallIsActiveChanged((int)EnumGatewayFunctionType.DaliSystemDaliCommissioning, (int)m_eFunctionId, _fIsActive);
         }
 
+        /// <summary>
+        /// For a start, the found devices selected now; for a stop, null (all EVGs).
+        /// </summary>
+        private Task<CallGatewayFunctionErrors> BlinkSelectedDaliRealDevices(EnumBlink _eBlink)
+        {
+            List<IDaliRealDevice> liSelectedDaliRealDevices = null;
+
+            if (_eBlink == EnumBlink.Start)
+            {
+                liSelectedDaliRealDevices = new List<IDaliRealDevice>();
+                m_daliRealDeviceManager.GetSelectedDaliRealDevices(ref liSelectedDaliRealDevices);
+            }
+
+            return m_gatewayFunctions.GetDaliSystem(m_eDaliSystem).BlinkSelectedDaliRealDevices(liSelectedDaliRealDevices, _eBlink);
+        }
+
+        /// <summary>
+        /// Unchecks the toggle without its handler, so no stop is sent.
+        /// </summary>
+        private void ResetBlinkSelected()
+        {
+            tbBlinkSelected.Unchecked -= OnTbBlinkSelected_CheckChanged;
+            tbBlinkSelected.IsChecked = false;
+            tbBlinkSelected.Unchecked += OnTbBlinkSelected_CheckChanged;
+        }
+
         private void HideRealDevicesSearchProgressView()
         {
             ucRealDevicesSearchProgressView.Hide();
@@ -655,6 +723,10 @@ namespace Dratalix.CS.DaliGwDca.Views
             tbCommissioningRequired.Visibility = _fIsCommissioningRequired ? Visibility.Visible : Visibility.Collapsed;
         }
 
+        /// <summary>
+        /// "Blink selected" needs found devices, as the sensor page's "Identify selected" needs
+        /// found sensors.
+        /// </summary>
         private void SetEnabledStateOfButtons()
         {
             bool fEnable = !m_fFunctionIsActive && !m_fGatewayFunctionCallIsActive;
@@ -662,6 +734,7 @@ namespace Dratalix.CS.DaliGwDca.Views
             btnSearchDevices.IsEnabled = fEnable;
             btnCommissioning.IsEnabled = fEnable;
             btnOptions.IsEnabled = fEnable;
+            tbBlinkSelected.IsEnabled = fEnable && lbRealDevices.HasItems;
             btnAssign.IsEnabled = fEnable && m_daliAssignmentManager.CanAssignSelectedDevices();
             btnDeAssign.IsEnabled = fEnable && m_daliAssignmentManager.CanDeAssignSelectedDevices();
         }
