@@ -53,6 +53,7 @@ namespace Dratalix.CS.DaliGwDca.Tests
             public DaliSensorChannelManager Channels;
             public DaliRealSensorManager Sensors;
             public DaliSensorAssignmentManager Assignments;
+            public DeviceCommunication DeviceCommunication;
 
             public IDaliSensorChannel Channel(uint _n) => Channels.GetDaliSensorChannelFromInstanceNumber(_n);
             public IDaliRealSensor Sensor(byte _bShortAddress) => Sensors.GetDaliRealSensorFromShortAddress(_bShortAddress);
@@ -62,7 +63,7 @@ namespace Dratalix.CS.DaliGwDca.Tests
         private Managers Load()
         {
             var m = new Managers { Database = gw.OpenDatabase() };
-            var deviceCommunication = new DeviceCommunication(gw.Log, gw.EtsInfo, gw.Project, gw.Device, m.Database.HasSecondDaliSystem());
+            var deviceCommunication = m.DeviceCommunication = new DeviceCommunication(gw.Log, gw.EtsInfo, gw.Project, gw.Device, m.Database.HasSecondDaliSystem());
             m.Channels = new DaliSensorChannelManager(gw.Log, gw.Project, gw.Device, EnumDaliSystem.Dali1, m.Database);
             m.Sensors = new DaliRealSensorManager(gw.Log, gw.Project, gw.Device, EnumDaliSystem.Dali1, m.Database);
             m.Assignments = new DaliSensorAssignmentManager(gw.Log, gw.Project, gw.Device, EnumDaliSystem.Dali1, m.Database, deviceCommunication, m.Channels, m.Sensors);
@@ -213,6 +214,39 @@ namespace Dratalix.CS.DaliGwDca.Tests
             var database = gw.OpenDatabase();
             Assert.Equal(1, database.GetProductVersion());
             Assert.Throws<Exceptions.EtsDatabaseParameterExcpetion>(() => database.DeviceParameters.GetDaliSystem(EnumDaliSystem.Dali1).DaliSensorChannels.GetSensorChannel(40).Name = "x");
+        }
+
+        [Fact]
+        public void SensorsAreFoundOnTheGatewayIdentifiedAndReset()
+        {
+            var line = gw.Gateway.Lines[0];
+            line.Sensors.Add(new global::Knx.Ets.Sdk.Network.DaliSensor(0x123456, Types(EnumDaliSensorInstanceType.itPushButton, EnumDaliSensorInstanceType.itEncoder), SubInfos(0x0100, 0x0000), 5));
+            line.Sensors.Add(new global::Knx.Ets.Sdk.Network.DaliSensor(0x777777, Types(EnumDaliSensorInstanceType.itLightness), SubInfos(0x0000)));
+            var m = Load();
+
+            var steps = new List<EnumSearchDaliControlDevicesState>();
+            m.Assignments.LoadDaliSensorsFromGatewayProgressChangedEvent += (s, e) => steps.Add(((Events.LoadDaliSensorsFromGatewayProgressEventArgs)e.UserState).State);
+            GatewayProject.RunAndWait<System.ComponentModel.RunWorkerCompletedEventArgs>(h => m.Assignments.LoadDaliSensorsFromGatewayCompleteEvent += h, () => m.Assignments.DoLoadDaliSensorsFromGateway(false));
+
+            Assert.Equal(new byte[] { 5, 1 }, line.Sensors.Select(s => s.ShortAddress));
+            Assert.Equal(0x777777u, m.Sensor(1).LongAddress);
+            Assert.Null(m.Sensor(7));                                                     // not found and not assigned
+            Assert.Contains(Enumerable.Range(0, 64), n => (long)gw[(uint)(410102 + n * 100)] == 0x777777);
+            Assert.Contains(EnumSearchDaliControlDevicesState.UpdateProjectDeviceId, steps);
+            Assert.Equal(CSHelper.ToUInt64((byte[])gw[300000]), line.ProjectDeviceId);
+
+            var gatewayFunctions = m.DeviceCommunication.GatewayFunctions.GetDaliSystem(EnumDaliSystem.Dali1);
+            m.Sensor(1).IsSelected = true;
+            var selected = new List<IDaliRealSensor>();
+            m.Sensors.GetSelectedDaliRealSensors(ref selected);
+            Assert.False(gatewayFunctions.IdentifySelectedDaliRealSensors(selected, EnumIdentify.Start).Result.HasError);
+            Assert.Equal(new[] { false, true }, line.Sensors.Select(s => s.IsIdentifying));
+            Assert.False(gatewayFunctions.IdentifySelectedDaliRealSensors(null, EnumIdentify.Stop).Result.HasError);
+            Assert.DoesNotContain(line.Sensors, s => s.IsIdentifying);
+
+            // The gateway's part of CallResetDaliSensorsCommand (its message boxes take their caption from DaliGwDca, which Mono can't load).
+            Assert.True(gatewayFunctions.ResetDaliControlDevices().Result.Success);
+            Assert.All(line.Sensors, s => Assert.Equal(0, s.ShortAddress));
         }
     }
 }
