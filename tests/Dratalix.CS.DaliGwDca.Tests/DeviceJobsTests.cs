@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using Dratalix.CS.DaliGwDca.Events;
 using Dratalix.CS.DaliGwDca.Exceptions;
 using Xunit;
 
@@ -317,7 +316,7 @@ namespace Dratalix.CS.DaliGwDca.Tests
         }
 
         [Fact]
-        public void SelectedEcgsBlinkAndTheEcgsAreReset()
+        public async System.Threading.Tasks.Task SelectedEcgsBlinkAndTheEcgsAreReset()
         {
             var line = LineWithTheProjectsEcgs(1, 2, 5);
             var m = Load();
@@ -326,22 +325,22 @@ namespace Dratalix.CS.DaliGwDca.Tests
             m.Ecg(1).IsSelected = m.Ecg(5).IsSelected = true;
             var selected = new List<IDaliRealDevice>();
             m.Real.GetSelectedDaliRealDevices(ref selected);
-            Assert.False(gatewayFunctions.BlinkSelectedDaliRealDevices(selected, EnumBlink.Start).Result.HasError);
+            Assert.False((await gatewayFunctions.BlinkSelectedDaliRealDevices(selected, EnumBlink.Start)).HasError);
             Assert.Equal(new[] { true, false, true }, line.Ecgs.Select(e => e.IsBlinking));
-            Assert.False(gatewayFunctions.BlinkSelectedDaliRealDevices(null, EnumBlink.Stop).Result.HasError);
+            Assert.False((await gatewayFunctions.BlinkSelectedDaliRealDevices(null, EnumBlink.Stop)).HasError);
             Assert.DoesNotContain(line.Ecgs, e => e.IsBlinking);
 
             // The gateway's part of CallResetDaliEvgsCommand (the command itself asks through message boxes whose caption
             // comes from DaliGwDca, a class that Mono can't load for its WPF field).
-            Assert.True(gatewayFunctions.ResetDaliEvgs().Result.Success);
+            Assert.True((await gatewayFunctions.ResetDaliEvgs()).Success);
             Assert.All(line.Ecgs, e => Assert.Equal(0, e.ShortAddress));
             ulong lProjectDeviceId = CSInterfaceObjectDaliSystem.GenerateProjectDeviceId();
-            Assert.False(gatewayFunctions.SetProjectDeviceId(lProjectDeviceId).Result.HasError);
+            Assert.False((await gatewayFunctions.SetProjectDeviceId(lProjectDeviceId)).HasError);
             Assert.Equal(lProjectDeviceId, line.ProjectDeviceId);
         }
 
         [Fact]
-        public void TheDaliTestCommandsReachTheEcgsAndAnErrorOfTheGatewayIsReported()
+        public async System.Threading.Tasks.Task TheDaliTestCommandsReachTheEcgsAndAnErrorOfTheGatewayIsReported()
         {
             var line = LineWithTheProjectsEcgs(1, 2, 5);
             line.InterfaceObject.GetProperty(0xD3).Value[0] = 0x01 | 0x10;                   // group 1: SA 1 and 5
@@ -350,29 +349,34 @@ namespace Dratalix.CS.DaliGwDca.Tests
             var gatewayFunctions = functions.GetDaliSystem(EnumDaliSystem.Dali1);
             GatewayFunctionException funcError = null;
             gatewayFunctions.UpdateGatewayFunctionState += (s, e) => funcError = e.FuncError;
-            void Call(System.Windows.Input.ICommand _command, object _parameter = null) =>
-                GatewayProject.RunAndWait<FunctionCallIsActiveChangedEventArgs>(h => gatewayFunctions.FunctionCallIsActiveChanged += (s, e) => { if (!e.IsActive) h(s, e); }, () => _command.Execute(_parameter));
+            System.Threading.Tasks.Task Call(System.Windows.Input.ICommand _command, object _parameter = null)
+            {
+                var ended = new System.Threading.Tasks.TaskCompletionSource<bool>();
+                gatewayFunctions.FunctionCallIsActiveChanged += (s, e) => { if (!e.IsActive) ended.TrySetResult(true); };
+                _command.Execute(_parameter);
+                return ended.Task;
+            }
 
-            Call(new CallSwitchDaliGroupCommand(functions, EnumDaliSystem.Dali1, m.Group(1), EnumSwitch.On));
+            await Call(new CallSwitchDaliGroupCommand(functions, EnumDaliSystem.Dali1, m.Group(1), EnumSwitch.On));
             Assert.Equal(new[] { true, false, true }, line.Ecgs.Select(e => e.IsOn));
-            Call(new CallSetDaliGroupBrightnessCommand(functions, EnumDaliSystem.Dali1, m.Group(1)), (byte)40);
+            await Call(new CallSetDaliGroupBrightnessCommand(functions, EnumDaliSystem.Dali1, m.Group(1)), (byte)40);
             Assert.Equal(new byte[] { 40, 0, 40 }, line.Ecgs.Select(e => e.Brightness));
-            Call(new CallSwitchAllDaliDevicesCommand(functions, EnumDaliSystem.Dali1, EnumSwitch.Off));
+            await Call(new CallSwitchAllDaliDevicesCommand(functions, EnumDaliSystem.Dali1, EnumSwitch.Off));
             Assert.DoesNotContain(line.Ecgs, e => e.IsOn);
-            Assert.False(gatewayFunctions.SwitchDaliRealDevice(m.Ecg(2), EnumSwitch.On).Result.HasError);
-            Assert.False(gatewayFunctions.SetDaliRealDeviceColourTempAndBrightness(m.Ecg(2), 2700, 60).Result.HasError);
-            Assert.False(gatewayFunctions.SetDaliRealDeviceColourAndBrightness(m.Ecg(5), EnumColourType.Rgbw, 0x11223344, 80).Result.HasError);
+            Assert.False((await gatewayFunctions.SwitchDaliRealDevice(m.Ecg(2), EnumSwitch.On)).HasError);
+            Assert.False((await gatewayFunctions.SetDaliRealDeviceColourTempAndBrightness(m.Ecg(2), 2700, 60)).HasError);
+            Assert.False((await gatewayFunctions.SetDaliRealDeviceColourAndBrightness(m.Ecg(5), EnumColourType.Rgbw, 0x11223344, 80)).HasError);
             Assert.Equal((true, (ushort)2700, (byte)60), (line.Ecg(2).IsOn, line.Ecg(2).ColourTemperature, line.Ecg(2).Brightness));
             Assert.Equal((0x11223344u, (byte)1, (byte)80), (line.Ecg(5).Colour, line.Ecg(5).ColourType, line.Ecg(5).Brightness));
 
             var scene = new DaliScene(1, "Evening", 5, true);
-            Call(new CallLearnDaliSceneCommand(functions, EnumDaliSystem.Dali1, scene));
-            Assert.False(gatewayFunctions.SetDaliRealDeviceBrightness(m.Ecg(2), 0).Result.HasError);
-            Call(new CallActivateDaliSceneCommand(functions, EnumDaliSystem.Dali1, scene));
+            await Call(new CallLearnDaliSceneCommand(functions, EnumDaliSystem.Dali1, scene));
+            Assert.False((await gatewayFunctions.SetDaliRealDeviceBrightness(m.Ecg(2), 0)).HasError);
+            await Call(new CallActivateDaliSceneCommand(functions, EnumDaliSystem.Dali1, scene));
             Assert.Equal((true, (byte)60), (line.Ecg(2).IsOn, line.Ecg(2).Brightness));
 
             line.ErrorState = (byte)EnumDaliSystemFunctionState.StandbyPowerOff;
-            Call(new CallSwitchAllDaliDevicesCommand(functions, EnumDaliSystem.Dali1, EnumSwitch.On));
+            await Call(new CallSwitchAllDaliDevicesCommand(functions, EnumDaliSystem.Dali1, EnumSwitch.On));
             Assert.Equal(EnumDaliSystemFunctionState.StandbyPowerOff, GatewayFunctionsDaliSystem.GetFunctionState((Exceptions.InvalidGatewayFunctionCallException)funcError.InnerException));
             Assert.False(line.Ecg(1).IsOn);
         }

@@ -217,7 +217,7 @@ namespace Dratalix.CS.DaliGwDca.Tests
         }
 
         [Fact]
-        public void SensorsAreFoundOnTheGatewayIdentifiedAndReset()
+        public async System.Threading.Tasks.Task SensorsAreFoundOnTheGatewayIdentifiedAndReset()
         {
             var line = gw.Gateway.Lines[0];
             line.Sensors.Add(new global::Knx.Ets.Sdk.Network.DaliSensor(0x123456, Types(EnumDaliSensorInstanceType.itPushButton, EnumDaliSensorInstanceType.itEncoder), SubInfos(0x0100, 0x0000), 5));
@@ -239,13 +239,13 @@ namespace Dratalix.CS.DaliGwDca.Tests
             m.Sensor(1).IsSelected = true;
             var selected = new List<IDaliRealSensor>();
             m.Sensors.GetSelectedDaliRealSensors(ref selected);
-            Assert.False(gatewayFunctions.IdentifySelectedDaliRealSensors(selected, EnumIdentify.Start).Result.HasError);
+            Assert.False((await gatewayFunctions.IdentifySelectedDaliRealSensors(selected, EnumIdentify.Start)).HasError);
             Assert.Equal(new[] { false, true }, line.Sensors.Select(s => s.IsIdentifying));
-            Assert.False(gatewayFunctions.IdentifySelectedDaliRealSensors(null, EnumIdentify.Stop).Result.HasError);
+            Assert.False((await gatewayFunctions.IdentifySelectedDaliRealSensors(null, EnumIdentify.Stop)).HasError);
             Assert.DoesNotContain(line.Sensors, s => s.IsIdentifying);
 
             // The gateway's part of CallResetDaliSensorsCommand (its message boxes take their caption from DaliGwDca, which Mono can't load).
-            Assert.True(gatewayFunctions.ResetDaliControlDevices().Result.Success);
+            Assert.True((await gatewayFunctions.ResetDaliControlDevices()).Success);
             Assert.All(line.Sensors, s => Assert.Equal(0, s.ShortAddress));
         }
     }
