@@ -211,14 +211,18 @@ namespace Dratalix.CS.DaliGwDca.Tests
             return new global::Knx.Ets.Sdk.Network.DaliEcg(_nLongAddress, new[] { (byte)_eType }, new[] { _bSubInfo }, _bShortAddress);
         }
 
-        /// <summary>Searches the ECGs of DALI system 1 as the ECG page does; returns the progress steps.</summary>
-        private static List<EnumSearchDaliEvgsState> Search(Managers _m)
+        /// <summary>Searches the ECGs of DALI system 1 as the ECG page does (and cancels at once); collects the progress steps.</summary>
+        private static System.ComponentModel.RunWorkerCompletedEventArgs Search(Managers _m, List<EnumSearchDaliEvgsState> _steps = null, bool _fCancel = false)
         {
-            var steps = new List<EnumSearchDaliEvgsState>();
-            _m.Assignments.LoadDaliDevicesFromGatewayProgressChangedEvent += (s, e) => steps.Add(((Events.LoadDaliDevicesFromGatewayProgressEventArgs)e.UserState).State);
-            GatewayProject.RunAndWait<System.ComponentModel.RunWorkerCompletedEventArgs>(h => _m.Assignments.LoadDaliDevicesFromGatewayCompleteEvent += h,
-                () => _m.Assignments.DoLoadDaliDevicesFromGateway(false, false, false));
-            return steps;
+            System.ComponentModel.RunWorkerCompletedEventArgs completed = null;
+            _m.Assignments.LoadDaliDevicesFromGatewayProgressChangedEvent += (s, e) => _steps?.Add(((Events.LoadDaliDevicesFromGatewayProgressEventArgs)e.UserState).State);
+            GatewayProject.RunAndWait<System.ComponentModel.RunWorkerCompletedEventArgs>(h => _m.Assignments.LoadDaliDevicesFromGatewayCompleteEvent += (s, e) => { completed = e; h(s, e); }, () =>
+            {
+                _m.Assignments.DoLoadDaliDevicesFromGateway(false, false, false);
+                if (_fCancel)
+                    _m.Assignments.DoCancelLoadDaliDevicesFromGateway();
+            });
+            return completed;
         }
 
         [Fact]
@@ -230,7 +234,8 @@ namespace Dratalix.CS.DaliGwDca.Tests
             line.Add(Ecg(0x0A0A0A, EnumDaliDeviceType.DT8_ColourControlGear, 0x80));
             var m = Load();
 
-            var steps = Search(m);
+            var steps = new List<EnumSearchDaliEvgsState>();
+            Search(m, steps);
             Assert.Equal((EnumSearchDaliEvgsState[])Enum.GetValues(typeof(EnumSearchDaliEvgsState)), steps.Distinct().ToArray());   // every step, in order
             Assert.Equal(new byte[] { 1, 2, 3 }, m.Real.GetEnumerableOfDaliRealDevicesOrderByInstanceNumber().Select(d => d.ShortAddress).OrderBy(b => b));   // ECG 3 at SA 5 was not found
             Assert.Equal(0x0A0A0Au, m.Ecg(3).LongAddress);
@@ -242,7 +247,8 @@ namespace Dratalix.CS.DaliGwDca.Tests
 
             line[1] = Ecg(0x0B0B0B, EnumDaliDeviceType.DT8_ColourControlGear, 0, 2);                    // replaced by one of its kind at its short address
             line.Add(Ecg(0x0C0C0C, EnumDaliDeviceType.DT6_LED_LampControlGear));
-            steps = Search(m);
+            steps.Clear();
+            Search(m, steps);
             Assert.DoesNotContain(EnumSearchDaliEvgsState.UpdateProjectDeviceId, steps);
             Assert.Equal(0x0B0B0Bu, m.Ecg(2).LongAddress);
             Assert.Equal("ECG 2", m.Ecg(2).Name);                                                         // corrected in place
@@ -251,13 +257,7 @@ namespace Dratalix.CS.DaliGwDca.Tests
             Assert.Equal(4, m.Real.GetEnumerableOfDaliRealDevicesOrderByInstanceNumber().Count());
 
             line.Add(Ecg(0x0D0D0D, EnumDaliDeviceType.DT6_LED_LampControlGear));
-            bool fCancelled = false;
-            GatewayProject.RunAndWait<System.ComponentModel.RunWorkerCompletedEventArgs>(h => m.Assignments.LoadDaliDevicesFromGatewayCompleteEvent += (s, e) => { fCancelled = e.Cancelled; h(s, e); }, () =>
-            {
-                m.Assignments.DoLoadDaliDevicesFromGateway(false, false, false);
-                m.Assignments.DoCancelLoadDaliDevicesFromGateway();
-            });
-            Assert.True(fCancelled);
+            Assert.True(Search(m, _fCancel: true).Cancelled);
             Assert.Null(m.Ecg(5));
         }
 
@@ -271,14 +271,6 @@ namespace Dratalix.CS.DaliGwDca.Tests
             return line;
         }
 
-        private static Exception SearchError(Managers _m)
-        {
-            Exception error = null;
-            GatewayProject.RunAndWait<System.ComponentModel.RunWorkerCompletedEventArgs>(h => _m.Assignments.LoadDaliDevicesFromGatewayCompleteEvent += (s, e) => { error = e.Error; h(s, e); },
-                () => _m.Assignments.DoLoadDaliDevicesFromGateway(false, false, false));
-            return error;
-        }
-
         [Fact]
         public void AGatewayOfAnotherHardwareTypeOrOfAnotherProjectIsRefused()
         {
@@ -287,14 +279,14 @@ namespace Dratalix.CS.DaliGwDca.Tests
             byte[] baHardwareType = gw.Gateway.BusDevice.GetInterfaceObject(0).GetProperty(global::Knx.Ets.Sdk.Network.DaliGateway.bPID_HARDWARE_TYPE).Value;
 
             baHardwareType[5]++;
-            Assert.IsType<Exceptions.InvalidHardwareTypeException>(SearchError(m));
+            Assert.IsType<Exceptions.InvalidHardwareTypeException>(Search(m).Error);
             baHardwareType[5]--;
             line.ProjectDeviceId = 0x123456789ABC;
-            Assert.IsType<Exceptions.InvalidProjectDeviceIdException>(SearchError(m));
+            Assert.IsType<Exceptions.InvalidProjectDeviceIdException>(Search(m).Error);
             Assert.All(line.Ecgs, e => Assert.Equal(0, e.ShortAddress));
 
             gw[300000] = CSHelper.To6ByteArray(0x123456789ABC);
-            Assert.Null(SearchError(m));
+            Assert.Null(Search(m).Error);
             Assert.Equal(new byte[] { 1, 2, 3 }, line.Ecgs.Select(e => e.ShortAddress));
         }
 
