@@ -434,7 +434,7 @@ namespace Dratalix.CS.DaliGwDca
         public Task<CallGatewayFunctionErrors> SwitchDaliRealDevice(IDaliRealDevice _daliRealDevice, EnumSwitch _eSwitch)
         {
             return CallDaliTestFunctionAsync(EnumDaliSystemFunctionIdDaliTest.SwitchDaliRealDevice,
-                (_devMgmnt) => CSPropertyAccessDaliSystem.InvokeFunctionPropertySwitchEvg(_devMgmnt, ObjectIndex, _daliRealDevice.ShortAddress, _eSwitch));
+                (_devMgmnt) => CSPropertyAccessDaliSystem.InvokeFunctionPropertySwitchEvg(_devMgmnt, ObjectIndex, GetShortAddressOnGateway(_daliRealDevice), _eSwitch));
         }
 
         public Task<CallGatewayFunctionErrors> SwitchDaliGroup(IDaliGroup _daliGroup, EnumSwitch _eSwitch)
@@ -452,7 +452,7 @@ namespace Dratalix.CS.DaliGwDca
         public Task<CallGatewayFunctionErrors> SetDaliRealDeviceBrightness(IDaliRealDevice _daliRealDevice, byte _bBrightness)
         {
             return CallDaliTestFunctionAsync(EnumDaliSystemFunctionIdDaliTest.SetDaliRealDeviceBrightness,
-                (_devMgmnt) => CSPropertyAccessDaliSystem.InvokeFunctionPropertySetEvgBrightness(_devMgmnt, ObjectIndex, _daliRealDevice.ShortAddress, _bBrightness));
+                (_devMgmnt) => CSPropertyAccessDaliSystem.InvokeFunctionPropertySetEvgBrightness(_devMgmnt, ObjectIndex, GetShortAddressOnGateway(_daliRealDevice), _bBrightness));
         }
 
         public Task<CallGatewayFunctionErrors> SetDaliGroupBrightness(IDaliGroup _daliGroup, byte _bBrightness)
@@ -507,7 +507,7 @@ namespace Dratalix.CS.DaliGwDca
                 (_devMgmnt) =>
                 {
                     var colour = new RgbwColour(_dwColour);
-                    CSPropertyAccessDaliSystem.InvokeFunctionPropertySetEvgColourAndBrightness(_devMgmnt, ObjectIndex, _daliRealDevice.ShortAddress, _eColourType,
+                    CSPropertyAccessDaliSystem.InvokeFunctionPropertySetEvgColourAndBrightness(_devMgmnt, ObjectIndex, GetShortAddressOnGateway(_daliRealDevice), _eColourType,
                         colour.R, colour.G, colour.B, GetWhite(colour, _eColourType), _bBrightness);
                 });
         }
@@ -515,7 +515,7 @@ namespace Dratalix.CS.DaliGwDca
         public Task<CallGatewayFunctionErrors> SetDaliRealDeviceColourTempAndBrightness(IDaliRealDevice _daliRealDevice, ushort _wColourTemp, byte _bBrightness)
         {
             return CallDaliTestFunctionAsync(EnumDaliSystemFunctionIdDaliTest.SetDaliRealDeviceColourTempAndBrightness,
-                (_devMgmnt) => CSPropertyAccessDaliSystem.InvokeFunctionPropertySetEvgColourTempAndBrightness(_devMgmnt, ObjectIndex, _daliRealDevice.ShortAddress, _wColourTemp, _bBrightness));
+                (_devMgmnt) => CSPropertyAccessDaliSystem.InvokeFunctionPropertySetEvgColourTempAndBrightness(_devMgmnt, ObjectIndex, GetShortAddressOnGateway(_daliRealDevice), _wColourTemp, _bBrightness));
         }
 
         /// <summary>
@@ -538,12 +538,12 @@ namespace Dratalix.CS.DaliGwDca
         }
 
         /// <summary>
-        /// Starts or stops blinking the EVGs of the list, selected by their short address; a null
-        /// list selects all EVGs. Blinking is a function sequence as identifying is.
+        /// Starts or stops blinking the EVGs of the list, selected by their short address on the
+        /// gateway; a null list selects all EVGs. Blinking is a function sequence as identifying is.
         /// </summary>
         public async Task<CallGatewayFunctionErrors> BlinkSelectedDaliRealDevices(List<IDaliRealDevice> _liDaliRealDevices, EnumBlink _eBlink)
         {
-            var bitArraySelectedEvgs = new BitArrayExtended(CreateSelection(_liDaliRealDevices?.Select(_daliRealDevice => _daliRealDevice.ShortAddress)));
+            var bitArraySelectedEvgs = new BitArrayExtended(CreateSelection(_liDaliRealDevices?.Select(GetShortAddressOnGateway)));
 
             CallGatewayFunctionErrors errResult = await CallDaliTestFunctionAsync(EnumDaliSystemFunctionIdDaliTest.BlinkSelectedDaliRealDevices,
                 (_devMgmnt) => CSPropertyAccessDaliSystem.InvokeFunctionPropertyBlinkSelectedEvgs(_devMgmnt, ObjectIndex, bitArraySelectedEvgs, _eBlink));
@@ -650,6 +650,17 @@ namespace Dratalix.CS.DaliGwDca
                 }
             }
             return baSelection;
+        }
+
+        /// <summary>
+        /// A found EVG is at the short address it was found at until it is commissioned;
+        /// commissioning moves it to its short address for the assignment.
+        /// </summary>
+        private static byte GetShortAddressOnGateway(IDaliRealDevice _daliRealDevice)
+        {
+            return (_daliRealDevice.CommissioningState == EnumDaliDeviceCommissioningState.dcsCommissioned)
+                ? _daliRealDevice.GetShortAddressForAssignment()
+                : _daliRealDevice.ShortAddress;
         }
 
         /// <summary>

@@ -332,11 +332,14 @@ namespace Dratalix.CS.DaliGwDca.Tests
         }
 
         [Fact]
-        public async System.Threading.Tasks.Task TheDaliTestCommandsReachTheEcgsAndAnErrorOfTheGatewayIsReported()
+        public async System.Threading.Tasks.Task TheDaliTestCommandsReachTheEcgsWhereCommissioningPutThemAndAnErrorOfTheGatewayIsReported()
         {
             var line = LineWithTheProjectsEcgs(1, 2, 5);
-            line.InterfaceObject.GetProperty(0xD3).Value[0] = 0x01 | 0x10;                   // group 1: SA 1 and 5
             var m = Load();
+            m.Assignments.AssignRealToSingleDevice(m.Spot, m.Ecg(2));                        // the DT8 ECG found at SA 2 goes to the spot's SA 10
+            GatewayProject.RunAndWait<System.ComponentModel.RunWorkerCompletedEventArgs>(h => m.Assignments.CommissionDaliDevicesCompleteEvent += h,
+                () => m.Assignments.DoCommissioning(m.DeviceCommunication, false, false));
+            Assert.Equal(new byte[] { 1, 10, 5 }, line.Ecgs.Select(e => e.ShortAddress));
             var functions = m.DeviceCommunication.GatewayFunctions;
             var gatewayFunctions = functions.GetDaliSystem(EnumDaliSystem.Dali1);
             GatewayFunctionException funcError = null;
@@ -349,23 +352,35 @@ namespace Dratalix.CS.DaliGwDca.Tests
                 return ended.Task;
             }
 
+            Assert.False((await gatewayFunctions.BlinkSelectedDaliRealDevices(new List<IDaliRealDevice> { m.Ecg(2) }, EnumBlink.Start)).HasError);
+            Assert.Equal(new[] { false, true, false }, line.Ecgs.Select(e => e.IsBlinking));
             await Call(new CallSwitchDaliGroupCommand(functions, EnumDaliSystem.Dali1, m.Group(1), EnumSwitch.On));
-            Assert.Equal(new[] { true, false, true }, line.Ecgs.Select(e => e.IsOn));
+            Assert.Equal(new[] { true, false, false }, line.Ecgs.Select(e => e.IsOn));
             await Call(new CallSetDaliGroupBrightnessCommand(functions, EnumDaliSystem.Dali1, m.Group(1)), (byte)40);
-            Assert.Equal(new byte[] { 40, 0, 40 }, line.Ecgs.Select(e => e.Brightness));
+            Assert.Equal(new byte[] { 40, 0, 0 }, line.Ecgs.Select(e => e.Brightness));
+            await Call(new CallSetDaliGroupColourTempCommand(functions, EnumDaliSystem.Dali1, m.Group(1)), (ushort)3000);
+            await Call(new CallSetDaliGroupColourCommand(functions, EnumDaliSystem.Dali1, m.Group(1), EnumColourType.Rgb), 0xFF112233u);   // no white for RGB
+            Assert.Equal(((ushort)3000, 0x00112233u, (byte)0), (line.Ecg(1).ColourTemperature, line.Ecg(1).Colour, line.Ecg(1).ColourType));
             await Call(new CallSwitchAllDaliDevicesCommand(functions, EnumDaliSystem.Dali1, EnumSwitch.Off));
             Assert.DoesNotContain(line.Ecgs, e => e.IsOn);
-            Assert.False((await gatewayFunctions.SwitchDaliRealDevice(m.Ecg(2), EnumSwitch.On)).HasError);
-            Assert.False((await gatewayFunctions.SetDaliRealDeviceColourTempAndBrightness(m.Ecg(2), 2700, 60)).HasError);
-            Assert.False((await gatewayFunctions.SetDaliRealDeviceColourAndBrightness(m.Ecg(5), EnumColourType.Rgbw, 0x11223344, 80)).HasError);
-            Assert.Equal((true, (ushort)2700, (byte)60), (line.Ecg(2).IsOn, line.Ecg(2).ColourTemperature, line.Ecg(2).Brightness));
-            Assert.Equal((0x11223344u, (byte)1, (byte)80), (line.Ecg(5).Colour, line.Ecg(5).ColourType, line.Ecg(5).Brightness));
+
+            await Call(new CallSwitchDaliDeviceCommand(functions, EnumDaliSystem.Dali1, m.Ecg(2), EnumSwitch.On));
+            Assert.True(line.Ecg(10).IsOn);
+            await Call(new CallSetDaliDeviceColourTempAndBrightnessCommand(functions, EnumDaliSystem.Dali1, m.Ecg(2)), new CommandParameterColourTempAndBrightness(2700, 60));
+            Assert.Equal(((ushort)2700, (byte)60), (line.Ecg(10).ColourTemperature, line.Ecg(10).Brightness));
+            await Call(new CallSetDaliDeviceColourAndBrightnessCommand(functions, EnumDaliSystem.Dali1, m.Ecg(2), EnumColourType.Rgbw),
+                new CommandParameterColourAndBrightness(new RgbwColour(0x22, 0x33, 0x44, 0x11).RgbwColourValue, 80));
+            Assert.Equal((0x11223344u, (byte)1, (byte)80), (line.Ecg(10).Colour, line.Ecg(10).ColourType, line.Ecg(10).Brightness));
+            await Call(new CallSetDaliSingleDeviceColourTempCommand(functions, EnumDaliSystem.Dali1, m.Spot), (ushort)5000);
+            await Call(new CallSetDaliSingleDeviceColourCommand(functions, EnumDaliSystem.Dali1, m.Spot, EnumColourType.Rgbw), 0x01020304u);
+            Assert.Equal(((ushort)5000, 0x01020304u), (line.Ecg(10).ColourTemperature, line.Ecg(10).Colour));
 
             var scene = new DaliScene(1, "Evening", 5, true);
             await Call(new CallLearnDaliSceneCommand(functions, EnumDaliSystem.Dali1, scene));
-            Assert.False((await gatewayFunctions.SetDaliRealDeviceBrightness(m.Ecg(2), 0)).HasError);
+            await Call(new CallSetDaliDeviceBrightnessCommand(functions, EnumDaliSystem.Dali1, m.Ecg(2)), (byte)0);
+            Assert.False(line.Ecg(10).IsOn);
             await Call(new CallActivateDaliSceneCommand(functions, EnumDaliSystem.Dali1, scene));
-            Assert.Equal((true, (byte)60), (line.Ecg(2).IsOn, line.Ecg(2).Brightness));
+            Assert.Equal((true, (byte)80), (line.Ecg(10).IsOn, line.Ecg(10).Brightness));
 
             line.ErrorState = (byte)EnumDaliSystemFunctionState.StandbyPowerOff;
             await Call(new CallSwitchAllDaliDevicesCommand(functions, EnumDaliSystem.Dali1, EnumSwitch.On));
