@@ -115,6 +115,7 @@ namespace Dratalix.CS.DaliGwDca.Views
             m_daliVirtualDeviceManager.LoadDaliDevicesFromEtsProjectCompleteEvent += OnDaliVirtualDeviceManager_LoadDaliDevicesFromEtsProjectComplete;
             m_daliVirtualDeviceManager.VirtualDeviceChanged += OnDaliVirtualDeviceManager_VirtualDeviceChanged;
             m_daliRealDeviceManager.DaliDevicesChanged += OnDaliRealDeviceManager_DaliDevicesChanged;
+            m_daliRealDeviceManager.RealDeviceChanged += OnDaliRealDeviceManager_RealDeviceChanged;
             m_daliSceneManager.LoadDaliScenesCompleteEvent += OnDaliSceneManager_LoadDaliScenesComplete;
             m_gatewayFunctions.UpdateConnectionState += OnGatewayFunctions_UpdateConnectionState;
             m_gatewayFunctions.UpdateGatewayFunctionState += OnGatewayFunctions_UpdateGatewayFunctionState;
@@ -125,6 +126,7 @@ namespace Dratalix.CS.DaliGwDca.Views
             m_daliVirtualDeviceManager.LoadDaliDevicesFromEtsProjectCompleteEvent -= OnDaliVirtualDeviceManager_LoadDaliDevicesFromEtsProjectComplete;
             m_daliVirtualDeviceManager.VirtualDeviceChanged -= OnDaliVirtualDeviceManager_VirtualDeviceChanged;
             m_daliRealDeviceManager.DaliDevicesChanged -= OnDaliRealDeviceManager_DaliDevicesChanged;
+            m_daliRealDeviceManager.RealDeviceChanged -= OnDaliRealDeviceManager_RealDeviceChanged;
             m_daliSceneManager.LoadDaliScenesCompleteEvent -= OnDaliSceneManager_LoadDaliScenesComplete;
             m_gatewayFunctions.UpdateConnectionState -= OnGatewayFunctions_UpdateConnectionState;
             m_gatewayFunctions.UpdateGatewayFunctionState -= OnGatewayFunctions_UpdateGatewayFunctionState;
@@ -184,6 +186,20 @@ namespace Dratalix.CS.DaliGwDca.Views
             }
 
             this.UpdateRealDevicesView();
+        }
+
+        private void OnDaliRealDeviceManager_RealDeviceChanged(object sender, RealDeviceChangedEventArgs e)
+        {
+            if (!this.Dispatcher.CheckAccess())
+            {
+                this.Dispatcher.Invoke((Action<object, RealDeviceChangedEventArgs>)OnDaliRealDeviceManager_RealDeviceChanged, sender, e);
+                return;
+            }
+
+            if (e.EventArgs == null || e.EventArgs.PropertyName != nameof(IDaliBaseDevice.IsSelected))
+            {
+                this.UpdateRealDevicesView();
+            }
         }
 
         private void OnDaliSceneManager_LoadDaliScenesComplete(object sender, RunWorkerCompletedEventArgs e)
