@@ -40,6 +40,7 @@ namespace Dratalix.CS.DaliGwDca.Views
 
         private EnumDaliSystem m_eDaliSystem;
         private bool m_fUseProjectedName;
+        private bool m_fUpdateRealDevicesViewPending;
 
         private ICommand m_cmdSwitchAllOn;
         private ICommand m_cmdSwitchAllOff;
@@ -185,7 +186,7 @@ namespace Dratalix.CS.DaliGwDca.Views
                 return;
             }
 
-            this.UpdateRealDevicesView();
+            this.ScheduleUpdateRealDevicesView();
         }
 
         private void OnDaliRealDeviceManager_RealDeviceChanged(object sender, RealDeviceChangedEventArgs e)
@@ -198,8 +199,26 @@ namespace Dratalix.CS.DaliGwDca.Views
 
             if (e.EventArgs == null || e.EventArgs.PropertyName != nameof(IDaliBaseDevice.IsSelected))
             {
-                this.UpdateRealDevicesView();
+                this.ScheduleUpdateRealDevicesView();
             }
+        }
+
+        /// <summary>
+        /// A search or a load changes the found ECGs one by one, so the list is rebuilt once
+        /// afterwards on the dispatcher, as the commissioning page rebuilds its lists.
+        /// </summary>
+        private void ScheduleUpdateRealDevicesView()
+        {
+            if (m_fUpdateRealDevicesViewPending)
+                return;
+
+            m_fUpdateRealDevicesViewPending = true;
+
+            this.Dispatcher.BeginInvoke((Action)(() =>
+            {
+                m_fUpdateRealDevicesViewPending = false;
+                this.UpdateRealDevicesView();
+            }));
         }
 
         private void OnDaliSceneManager_LoadDaliScenesComplete(object sender, RunWorkerCompletedEventArgs e)
