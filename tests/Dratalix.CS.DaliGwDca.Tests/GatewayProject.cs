@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Threading;
+using System.Threading.Tasks;
 using Dratalix.CS.DaliGwDca;
 using Dratalix.Knx.Ets.Sdk.AddIns.AddInViews;
 using Dratalix.Knx.Ets.Sdk.Project;
@@ -40,15 +41,17 @@ namespace Dratalix.CS.DaliGwDca.Tests
         }
 
         /// <summary>
-        /// Runs the workers' completions one at a time, as ETS's UI thread does.
+        /// Runs the workers' progress reports and completions one at a time, in the order they were posted, as ETS's UI thread does.
         /// </summary>
         private sealed class UiThreadContext : SynchronizationContext
         {
             private static readonly object s_gate = new object();
+            private static Task s_last = Task.CompletedTask;
 
             public override void Post(SendOrPostCallback _callback, object _state)
             {
-                ThreadPool.QueueUserWorkItem(_ => { lock (s_gate) { SetSynchronizationContext(this); _callback(_state); } });
+                lock (s_gate)
+                    s_last = s_last.ContinueWith(_ => { SetSynchronizationContext(this); _callback(_state); }, TaskScheduler.Default);
             }
 
             public override SynchronizationContext CreateCopy() => this;
