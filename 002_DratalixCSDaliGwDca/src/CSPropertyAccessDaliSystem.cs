@@ -1129,14 +1129,15 @@ namespace Dratalix.CS.DaliGwDca
                                         (byte)_eIntObjectDaliSystem, wStartElement, 1);
                 List<SubInformationOfDaliDeviceType> lstSubInfoOfDeviceTypes = new List<SubInformationOfDaliDeviceType>();
                 int nIndexOfCurrentDeviceType = 0;
+                bool fTypesMatchReadBytes = lstDaliDeviceTypes.Count == baReadResult.Length;
                 foreach (byte bReadResult in baReadResult)
                 {
                     SubInformationOfDaliDeviceType subInfoOfDeviceType = null;
-                    // Pairs each sub-info byte with the device type at the same position. The
-                    // types list must have at least as many entries as bytes were read. Types that
-                    // failed to convert were dropped earlier, so a gap there shifts this pairing
-                    // or runs past the end of the list.
-                    if (lstDaliDeviceTypes.ElementAt(nIndexOfCurrentDeviceType) == EnumDaliDeviceType.DT8_ColourControlGear)
+                    // Pairs each sub-info byte with the device type at the same position. Types that
+                    // failed to convert were dropped earlier, so when the counts differ the pairing
+                    // is unknown and every byte gets a plain placeholder.
+                    if (fTypesMatchReadBytes &&
+                        lstDaliDeviceTypes.ElementAt(nIndexOfCurrentDeviceType) == EnumDaliDeviceType.DT8_ColourControlGear)
                     {
                         // Only colour control gear gets a decoded sub info. Every other type gets
                         // a plain placeholder so positions stay aligned with the types list.
