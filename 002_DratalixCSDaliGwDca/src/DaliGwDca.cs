@@ -181,127 +181,7 @@ namespace Dratalix.CS.DaliGwDca
 
          if (_fDisposing)
          {
-            // Fields set to null after disposal make a later GetDcaUi rebuild them instead of
-            // reusing disposed objects.
-            if (m_daliGwDcaUI != null)
-            {
-               m_daliGwDcaUI.Dispose();
-               m_daliGwDcaUI = null;
-            }
-
-            if (m_deviceCommunication != null)
-            {
-               m_deviceCommunication.Dispose();
-               m_deviceCommunication = null;
-            }
-
-            if (m_databaseManager != null)
-            {
-               m_databaseManager.Dispose();
-               m_databaseManager = null;
-            }
-
-            if (m_deviceManager != null)
-            {
-               m_deviceManager.Dispose();
-               m_deviceManager = null;
-            }
-
-            if (m_exportImportManager != null)
-            {
-               m_exportImportManager.Dispose();
-               m_exportImportManager = null;
-            }
-
-            if (m_documentManager != null)
-            {
-               m_documentManager.Dispose();
-               m_documentManager = null;
-            }
-
-            if (m_virtualDaliDeviceManager1 != null)
-            {
-               m_virtualDaliDeviceManager1.Dispose();
-               m_virtualDaliDeviceManager1 = null;
-            }
-
-            if (m_realDaliDeviceManager1 != null)
-            {
-               m_realDaliDeviceManager1.Dispose();
-               m_realDaliDeviceManager1 = null;
-            }
-
-            if (m_assignmentManager1 != null)
-            {
-               m_assignmentManager1.Dispose();
-               m_assignmentManager1 = null;
-            }
-
-            if (m_daliSceneManager1 != null)
-            {
-               m_daliSceneManager1.Dispose();
-               m_daliSceneManager1 = null;
-            }
-
-            if (m_daliSensorChannelManager1 != null)
-            {
-               m_daliSensorChannelManager1.Dispose();
-               m_daliSensorChannelManager1 = null;
-            }
-
-            if (m_daliRealSensorManager1 != null)
-            {
-               m_daliRealSensorManager1.Dispose();
-               m_daliRealSensorManager1 = null;
-            }
-
-            if (m_daliSensorAssignmentManager1 != null)
-            {
-               m_daliSensorAssignmentManager1.Dispose();
-               m_daliSensorAssignmentManager1 = null;
-            }
-
-            if (m_virtualDaliDeviceManager2 != null)
-            {
-               m_virtualDaliDeviceManager2.Dispose();
-               m_virtualDaliDeviceManager2 = null;
-            }
-
-            if (m_realDaliDeviceManager2 != null)
-            {
-               m_realDaliDeviceManager2.Dispose();
-               m_realDaliDeviceManager2 = null;
-            }
-
-            if (m_assignmentManager2 != null)
-            {
-               m_assignmentManager2.Dispose();
-               m_assignmentManager2 = null;
-            }
-
-            if (m_daliSceneManager2 != null)
-            {
-               m_daliSceneManager2.Dispose();
-               m_daliSceneManager2 = null;
-            }
-
-            if (m_daliSensorChannelManager2 != null)
-            {
-               m_daliSensorChannelManager2.Dispose();
-               m_daliSensorChannelManager2 = null;
-            }
-
-            if (m_daliRealSensorManager2 != null)
-            {
-               m_daliRealSensorManager2.Dispose();
-               m_daliRealSensorManager2 = null;
-            }
-
-            if (m_daliSensorAssignmentManager2 != null)
-            {
-               m_daliSensorAssignmentManager2.Dispose();
-               m_daliSensorAssignmentManager2 = null;
-            }
+            ReleaseDcaObjects();
          }
 
          base.Dispose(_fDisposing);
@@ -364,9 +244,11 @@ namespace Dratalix.CS.DaliGwDca
          }
          #endregion
 
-         // A new DatabaseManager replaces the old one without disposing it here.
+         // The UI, device communication and managers of the previous gateway are disposed before a
+         // new DatabaseManager replaces the old one.
          if ((m_databaseManager == null) || (fNewDaliDeviceSelected))
          {
+            ReleaseDcaObjects();
             m_databaseManager = new DatabaseManager(m_log, m_project, device);
             m_databaseManager.Init();
          }
@@ -384,6 +266,134 @@ namespace Dratalix.CS.DaliGwDca
          }
 
          return m_daliGwDcaUI;
+      }
+
+      /// <summary>
+      /// Disposes the UI before the device communication and managers it uses, and nulls each field.
+      /// </summary>
+      private void ReleaseDcaObjects()
+      {
+         // Fields set to null after disposal make a later GetDcaUi rebuild them instead of
+         // reusing disposed objects.
+         if (m_daliGwDcaUI != null)
+         {
+            m_daliGwDcaUI.Dispose();
+            m_daliGwDcaUI = null;
+         }
+
+         if (m_deviceCommunication != null)
+         {
+            m_deviceCommunication.Dispose();
+            m_deviceCommunication = null;
+         }
+
+         if (m_databaseManager != null)
+         {
+            m_databaseManager.Dispose();
+            m_databaseManager = null;
+         }
+
+         if (m_deviceManager != null)
+         {
+            m_deviceManager.Dispose();
+            m_deviceManager = null;
+         }
+
+         if (m_exportImportManager != null)
+         {
+            m_exportImportManager.Dispose();
+            m_exportImportManager = null;
+         }
+
+         if (m_documentManager != null)
+         {
+            m_documentManager.Dispose();
+            m_documentManager = null;
+         }
+
+         if (m_virtualDaliDeviceManager1 != null)
+         {
+            m_virtualDaliDeviceManager1.Dispose();
+            m_virtualDaliDeviceManager1 = null;
+         }
+
+         if (m_realDaliDeviceManager1 != null)
+         {
+            m_realDaliDeviceManager1.Dispose();
+            m_realDaliDeviceManager1 = null;
+         }
+
+         if (m_assignmentManager1 != null)
+         {
+            m_assignmentManager1.Dispose();
+            m_assignmentManager1 = null;
+         }
+
+         if (m_daliSceneManager1 != null)
+         {
+            m_daliSceneManager1.Dispose();
+            m_daliSceneManager1 = null;
+         }
+
+         if (m_daliSensorChannelManager1 != null)
+         {
+            m_daliSensorChannelManager1.Dispose();
+            m_daliSensorChannelManager1 = null;
+         }
+
+         if (m_daliRealSensorManager1 != null)
+         {
+            m_daliRealSensorManager1.Dispose();
+            m_daliRealSensorManager1 = null;
+         }
+
+         if (m_daliSensorAssignmentManager1 != null)
+         {
+            m_daliSensorAssignmentManager1.Dispose();
+            m_daliSensorAssignmentManager1 = null;
+         }
+
+         if (m_virtualDaliDeviceManager2 != null)
+         {
+            m_virtualDaliDeviceManager2.Dispose();
+            m_virtualDaliDeviceManager2 = null;
+         }
+
+         if (m_realDaliDeviceManager2 != null)
+         {
+            m_realDaliDeviceManager2.Dispose();
+            m_realDaliDeviceManager2 = null;
+         }
+
+         if (m_assignmentManager2 != null)
+         {
+            m_assignmentManager2.Dispose();
+            m_assignmentManager2 = null;
+         }
+
+         if (m_daliSceneManager2 != null)
+         {
+            m_daliSceneManager2.Dispose();
+            m_daliSceneManager2 = null;
+         }
+
+         if (m_daliSensorChannelManager2 != null)
+         {
+            m_daliSensorChannelManager2.Dispose();
+            m_daliSensorChannelManager2 = null;
+         }
+
+         if (m_daliRealSensorManager2 != null)
+         {
+            m_daliRealSensorManager2.Dispose();
+            m_daliRealSensorManager2 = null;
+         }
+
+         if (m_daliSensorAssignmentManager2 != null)
+         {
+            m_daliSensorAssignmentManager2.Dispose();
+            m_daliSensorAssignmentManager2 = null;
+         }
       }
 
       /// <summary>
