@@ -132,7 +132,7 @@ namespace Dratalix.CS.DaliGwDca
         {
             // Only assigned instances whose type is supported are compared; e.g. 2 assigned of 3
             // supported gives partially assigned, 3 of 3 gives assigned.
-            int iNoAssigned = GetNumberOfAssignedSensorInstances();
+            int iNoAssigned = this.SensorInstances.FindAll(i => (i.IsAssigned == true) && (i.HasSupportedType == true)).Count;
             int iNoSupported = GetNumberOfSupportedSensorInstances();
 
             EnumDaliSensorAssignmentState eAssigneState = EnumDaliSensorAssignmentState.dasAssigned;
