@@ -411,6 +411,12 @@ namespace Dratalix.CS.DaliGwDca
         {
             if (Disposed) return;
 
+            if (_fDisposing)
+            {
+                UnregisterEventHandlerOfDaliRealSensorManager(m_realSensorManager);
+                UnregisterEventHandlerOfDaliVirtualDeviceManager(m_sensorChannelManager);
+            }
+
             base.Dispose(_fDisposing);
         }
 
@@ -723,11 +729,13 @@ namespace Dratalix.CS.DaliGwDca
             LogDebugMsg("Function '{0}({1})' called", sMethodName, sCaption);
 
             bool fIsChanged = false;
-            // Only the container side is cleared here. Instances linked earlier in the post-load
-            // pass keep their reference to the container.
+            // Both sides are cleared here, so instances linked earlier in the post-load pass no
+            // longer refer to the container.
             foreach (IDaliRealSensorInstanceContainer daliRealSensorInstanceContainer in _daliSensorChannel.SensorInstanceContainers)
             {
                 // NOTE: Deassigns all DALI-2 sensor instance containers.
+                if (daliRealSensorInstanceContainer.AssignedSensorInstance != null)
+                    daliRealSensorInstanceContainer.AssignedSensorInstance.DeAssignSensorInstanceContainer();
                 daliRealSensorInstanceContainer.DeAssignRealSensorInstance();
             }
 
