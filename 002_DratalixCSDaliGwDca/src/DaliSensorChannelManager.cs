@@ -97,11 +97,16 @@ namespace Dratalix.CS.DaliGwDca
                     }
 
                     // This check only stops the inner loop, which the break above already does;
-                    // the outer loop goes on with the next channel even after a container matched.
+                    // the check after the inner loop stops the outer loop once a container matched.
                     if (selectedBaseSensor != null)
                     {
                         break;
                     }
+                }
+
+                if (selectedBaseSensor != null)
+                {
+                    break;
                 }
             }
             // Returns null when nothing is selected.
