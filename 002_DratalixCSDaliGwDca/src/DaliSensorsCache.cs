@@ -119,11 +119,11 @@ namespace Dratalix.CS.DaliGwDca
         public List<IDaliRealSensor> GetDaliRealSensors()
         {
             List<IDaliRealSensor> liDaliSensors = new List<IDaliRealSensor>();
-            // The foreach casts every value to IDaliRealSensor, so a channel stored in the cache
-            // makes this throw InvalidCastException rather than be skipped. The null check only
-            // drops null entries.
-            foreach (IDaliRealSensor daliSensor in m_dicDaliSensorsCache.Values)
+            // Each value is tested with 'as', so entries that are not IDaliRealSensor (and null
+            // entries) are skipped.
+            foreach (IDaliBaseSensor baseSensor in m_dicDaliSensorsCache.Values)
             {
+                IDaliRealSensor daliSensor = baseSensor as IDaliRealSensor;
                 if (daliSensor != null)
                 {
                     liDaliSensors.Add(daliSensor);
@@ -136,8 +136,9 @@ namespace Dratalix.CS.DaliGwDca
         {
             List<IDaliSensorChannel> liDaliSensors = new List<IDaliSensorChannel>();
             // Same cast rule as GetDaliRealSensors, here for IDaliSensorChannel.
-            foreach (IDaliSensorChannel daliSensor in m_dicDaliSensorsCache.Values)
+            foreach (IDaliBaseSensor baseSensor in m_dicDaliSensorsCache.Values)
             {
+                IDaliSensorChannel daliSensor = baseSensor as IDaliSensorChannel;
                 if (daliSensor != null)
                 {
                     liDaliSensors.Add(daliSensor);
