@@ -116,9 +116,12 @@ namespace Dratalix.CS.DaliGwDca.Data.Persister {
       {
         m_project.AddinData.Delete(info);        
       }
+      else if (info != null)
+      {
+        return info;
+      }
       
-      // Add always runs; when overriding is off and the entry exists, a second entry with the same
-      // name is added, and exact-name lookup then returns the first found.
+      // When overriding is off and the entry exists, the existing entry is kept and returned.
       return m_project.AddinData.Add(_dataEntry.Name, _dataEntry.Data);      
     }    
     #endregion
