@@ -119,6 +119,7 @@ namespace Dratalix.CS.DaliGwDca {
           m_deviceParameterManager.Dispose();
           m_deviceParameterManager = null;
         }
+        m_accessMutex?.Dispose();
       }
       base.Dispose(_fDisposing);
     }
