@@ -3296,7 +3296,8 @@ public class DocumentManager : DisposableBase, IDocumentManager, ICanFireDebugMs
    {
       // Returns an empty string when the text fits, which callers read as no change. Otherwise it
       // drops one character at a time from the end, appends an ellipsis and stops at the first
-      // candidate that is more than 2 units narrower than the cell width. For example, a too-wide
+      // candidate that is more than 2 units narrower than the cell width, or at the bare
+      // ellipsis when no character is left. For example, a too-wide
       // Conferenceroom tries Conferenceroo…, then Conferencero…, and so on.
       string sRetText = String.Empty;
 
@@ -3333,7 +3334,7 @@ public class DocumentManager : DisposableBase, IDocumentManager, ICanFireDebugMs
             {
                fFits = true;
             }
-         } while (fFits == false);
+         } while ((fFits == false) && (shTextLength > 0));
          sRetText = sTextTruncated;
       }
       #endregion try to truncate and stay in the cell
