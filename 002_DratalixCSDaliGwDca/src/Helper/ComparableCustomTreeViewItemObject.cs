@@ -2,7 +2,7 @@
  * Wraps a tree-view entry with a sort key so a list of entries can be ordered by that key. The
  * constructor passes all display settings to the base entry and keeps only the key here. CompareTo
  * defers to the keys' own comparison when both keys are set and have the same runtime type.
- * Otherwise it returns -1.
+ * Otherwise a missing key orders first and keys of different types order by type name.
  */
 using System;
 using System.Windows.Controls;
@@ -54,8 +54,8 @@ namespace Dratalix.CS.DaliGwDca.Helper
         #region IComparable members
 
         /// <summary>
-        /// Example: keys 3 and 5 give 3.CompareTo(5), which is negative. Keys "a" and 5, or a null
-        /// key on either side, give -1.
+        /// Example: keys 3 and 5 give 3.CompareTo(5), which is negative. Keys "a" and 5 order by type
+        /// name; a null key orders before a set key, and two null keys are equal.
         /// </summary>
         public int CompareTo(object _obj)
         {
@@ -66,17 +66,17 @@ namespace Dratalix.CS.DaliGwDca.Helper
             IComparableCustomTreeViewItemObject selectedTreeViewItem = _obj as IComparableCustomTreeViewItemObject;
             if(selectedTreeViewItem != null)
             {
-                // Starts at -1, so a missing key on either side leaves this entry ordered first.
-                int compareResult = -1;
+                // A missing key orders first; two missing keys compare equal.
+                int compareResult = (this.m_objectToCompare == null ? 0 : 1) - (selectedTreeViewItem.ObjectToCompare == null ? 0 : 1);
                 if( (   this.m_objectToCompare  != null)
                  && (selectedTreeViewItem.ObjectToCompare != null)
                   )
                 {
-                    // different type
-                    compareResult = -1;
-
                     Type type  = this.m_objectToCompare    .GetType();
                     Type type2 = selectedTreeViewItem.ObjectToCompare.GetType();
+
+                    // different type
+                    compareResult = string.CompareOrdinal(type.AssemblyQualifiedName, type2.AssemblyQualifiedName);
                     // Runtime types must match exactly, so a key of a derived type never equals
                     // its base type here.
                     if(type == type2)
@@ -87,7 +87,7 @@ namespace Dratalix.CS.DaliGwDca.Helper
                 // Any other object type throws below instead of returning a result.
                 return compareResult;
             }
-            else throw new ArgumentNullException("_obj", "Object is not a IComparableCustomTreeViewItemObject");
+            else throw new ArgumentException("Object is not a IComparableCustomTreeViewItemObject", "_obj");
         }
 
         #endregion IComparable members
