@@ -102,7 +102,7 @@ namespace Dratalix.CS.DaliGwDca.Helper
       else
       {
         // An argument of any other type ends the comparison with an exception instead of a result.
-        throw new ArgumentNullException( "_obj", "Object is not a ComparableDaliRealDevice" );
+        throw new ArgumentException( "Object is not a ComparableDaliRealDevice", "_obj" );
       }
     }
     // Interface IComparable - End
@@ -128,9 +128,9 @@ namespace Dratalix.CS.DaliGwDca.Helper
 
     public int CompareByInstanceNumberTo( ComparableDaliRealDevice _compDaliDevice )
     {
-      // Stays -1 when this wrapper holds no device or the argument is null.
+      // Stays -1 when either wrapper holds no device or the argument is null.
       int compareResult = -1;
-      if ( (this.m_daliDevice != null) && (_compDaliDevice != null) )
+      if ( (this.m_daliDevice != null) && (_compDaliDevice != null) && (_compDaliDevice.DaliDevice != null) )
       {
         uint instNumCompSrc = this.m_daliDevice.InstanceNumber;
         uint instNumCompDst = _compDaliDevice.DaliDevice.InstanceNumber;
@@ -153,7 +153,7 @@ namespace Dratalix.CS.DaliGwDca.Helper
           }
           else
           {
-            compareResult = -1;
+            compareResult = 0;
           }
         }
       }
@@ -163,7 +163,7 @@ namespace Dratalix.CS.DaliGwDca.Helper
     public int CompareByShortAddressTo( ComparableDaliRealDevice _compDaliDevice )
     {
       int compareResult = -1;
-      if ( (this.m_daliDevice != null) && (_compDaliDevice != null) )
+      if ( (this.m_daliDevice != null) && (_compDaliDevice != null) && (_compDaliDevice.DaliDevice != null) )
       {
         byte shortAddrCompSrc = this.m_daliDevice.ShortAddress;
         byte shortAddrCompDst = _compDaliDevice.DaliDevice.ShortAddress;
@@ -186,7 +186,7 @@ namespace Dratalix.CS.DaliGwDca.Helper
           }
           else
           {
-            compareResult = -1;
+            compareResult = 0;
           }
         }
       }
@@ -196,7 +196,7 @@ namespace Dratalix.CS.DaliGwDca.Helper
     public int CompareByNameTo( ComparableDaliRealDevice _compDaliDevice )
     {
       int compareResult = -1;
-      if ( (this.m_daliDevice != null) && (_compDaliDevice != null) )
+      if ( (this.m_daliDevice != null) && (_compDaliDevice != null) && (_compDaliDevice.DaliDevice != null) )
       {
         // Both names are built with this instance's m_fUseProjectedName, so the argument's own
         // flag plays no part.
@@ -213,6 +213,10 @@ namespace Dratalix.CS.DaliGwDca.Helper
           {
             compareResult = this.CompareByShortAddressTo( _compDaliDevice );
           }
+        }
+        else if ( String.IsNullOrEmpty( nameCompDst ) )
+        {
+          compareResult = this.CompareByShortAddressTo( _compDaliDevice );
         }
       }
       return compareResult;
