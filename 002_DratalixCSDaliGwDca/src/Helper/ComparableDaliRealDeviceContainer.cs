@@ -99,7 +99,7 @@ namespace Dratalix.CS.DaliGwDca.Helper
       else
       {
         // A non-null argument of another type raises an exception instead of giving a result.
-        throw new ArgumentNullException( "_obj", "Object is not a ComparableDaliRealDeviceContainer" );
+        throw new ArgumentException( "Object is not a ComparableDaliRealDeviceContainer", "_obj" );
       }
     }
     // Interface IComparable - End
@@ -122,9 +122,9 @@ namespace Dratalix.CS.DaliGwDca.Helper
 
     public int CompareByShortAddressTo( ComparableDaliRealDeviceContainer _compDaliRealDeviceContainer )
     {
-      // Remains -1 when this wrapper's container or the argument is null.
+      // Remains -1 when either wrapper's container or the argument is null.
       int compareResult = -1;
-      if ( (this.m_daliRealDeviceContainer != null) && (_compDaliRealDeviceContainer != null) )
+      if ( (this.m_daliRealDeviceContainer != null) && (_compDaliRealDeviceContainer != null) && (_compDaliRealDeviceContainer.DaliRealDeviceContainer != null) )
       {
         byte shortAddrCompSrc = this.m_daliRealDeviceContainer.ShortAddress;
         byte shortAddrCompDst = _compDaliRealDeviceContainer.DaliRealDeviceContainer.ShortAddress;
@@ -146,7 +146,7 @@ namespace Dratalix.CS.DaliGwDca.Helper
           }
           else
           {
-            compareResult = -1;
+            compareResult = 0;
           }
         }
       }
@@ -156,7 +156,7 @@ namespace Dratalix.CS.DaliGwDca.Helper
     public int CompareByNameTo( ComparableDaliRealDeviceContainer _compDaliRealDeviceContainer )
     {
       int compareResult = -1;
-      if ( (this.m_daliRealDeviceContainer != null) && (_compDaliRealDeviceContainer != null) )
+      if ( (this.m_daliRealDeviceContainer != null) && (_compDaliRealDeviceContainer != null) && (_compDaliRealDeviceContainer.DaliRealDeviceContainer != null) )
       {
         // Both sides use this instance's m_fUseProjectedName, ignoring the flag stored in the
         // argument.
@@ -173,6 +173,10 @@ namespace Dratalix.CS.DaliGwDca.Helper
           {
             compareResult = this.CompareByShortAddressTo( _compDaliRealDeviceContainer );
           }
+        }
+        else if ( String.IsNullOrEmpty( nameCompDst ) )
+        {
+          compareResult = this.CompareByShortAddressTo( _compDaliRealDeviceContainer );
         }
       }
       return compareResult;
