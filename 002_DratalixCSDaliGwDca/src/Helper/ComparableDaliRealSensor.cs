@@ -100,7 +100,7 @@ namespace Dratalix.CS.DaliGwDca.Helper
       else
       {
         // An argument of another type gives an exception rather than an ordering.
-        throw new ArgumentNullException( "_obj", "Object is not a ComparableDaliRealSensor" );
+        throw new ArgumentException( "Object is not a ComparableDaliRealSensor", "_obj" );
       }
     }
     // Interface IComparable - End
@@ -126,9 +126,9 @@ namespace Dratalix.CS.DaliGwDca.Helper
 
     public int CompareByInstanceNumberTo( ComparableDaliRealSensor _compDaliRealSensor )
     {
-      // Stays -1 when this wrapper has no sensor or the argument is null.
+      // Stays -1 when either wrapper has no sensor or the argument is null.
       int compareResult = -1;
-      if ( (this.m_daliRealSensor != null) && (_compDaliRealSensor != null) )
+      if ( (this.m_daliRealSensor != null) && (_compDaliRealSensor != null) && (_compDaliRealSensor.DaliRealSensor != null) )
       {
         uint instNumCompSrc = this.m_daliRealSensor.InstanceNumber;
         uint instNumCompDst = _compDaliRealSensor.DaliRealSensor.InstanceNumber;
@@ -150,7 +150,7 @@ namespace Dratalix.CS.DaliGwDca.Helper
           }
           else
           {
-            compareResult = -1;
+            compareResult = 0;
           }
         }
       }
@@ -160,7 +160,7 @@ namespace Dratalix.CS.DaliGwDca.Helper
     public int CompareByShortAddressTo( ComparableDaliRealSensor _compDaliRealSensor )
     {
       int compareResult = -1;
-      if ( (this.m_daliRealSensor != null) && (_compDaliRealSensor != null) )
+      if ( (this.m_daliRealSensor != null) && (_compDaliRealSensor != null) && (_compDaliRealSensor.DaliRealSensor != null) )
       {
         byte shortAddrCompSrc = this.m_daliRealSensor.ShortAddress;
         byte shortAddrCompDst = _compDaliRealSensor.DaliRealSensor.ShortAddress;
@@ -182,7 +182,7 @@ namespace Dratalix.CS.DaliGwDca.Helper
           }
           else
           {
-            compareResult = -1;
+            compareResult = 0;
           }
         }
       }
@@ -192,7 +192,7 @@ namespace Dratalix.CS.DaliGwDca.Helper
     public int CompareByNameTo( ComparableDaliRealSensor _compDaliRealSensor )
     {
       int compareResult = -1;
-      if ( (this.m_daliRealSensor != null) && (_compDaliRealSensor != null) )
+      if ( (this.m_daliRealSensor != null) && (_compDaliRealSensor != null) && (_compDaliRealSensor.DaliRealSensor != null) )
       {
         // Both names use this instance's m_fUseProjectedName; the argument's flag is not
         // consulted.
@@ -209,6 +209,10 @@ namespace Dratalix.CS.DaliGwDca.Helper
           {
             compareResult = this.CompareByShortAddressTo( _compDaliRealSensor );
           }
+        }
+        else if ( String.IsNullOrEmpty( nameCompDst ) )
+        {
+          compareResult = this.CompareByShortAddressTo( _compDaliRealSensor );
         }
       }
       return compareResult;
