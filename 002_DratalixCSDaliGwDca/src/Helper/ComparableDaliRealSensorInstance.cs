@@ -90,7 +90,7 @@ namespace Dratalix.CS.DaliGwDca.Helper
       else
       {
         // An argument of another type raises an exception rather than giving a result.
-        throw new ArgumentNullException( "_obj", "Object is not a ComparableDaliRealSensorInstance" );
+        throw new ArgumentException( "Object is not a ComparableDaliRealSensorInstance", "_obj" );
       }
     }
     // Interface IComparable - End
@@ -113,9 +113,9 @@ namespace Dratalix.CS.DaliGwDca.Helper
 
     public int CompareByInstanceNumberTo( ComparableDaliRealSensorInstance _compDaliRealSensorInstance )
     {
-      // Remains -1 when this wrapper's instance or the argument is null.
+      // Remains -1 when either wrapper's instance or the argument is null.
       int compareResult = -1;
-      if ( (this.m_daliRealSensorInstance != null) && (_compDaliRealSensorInstance != null) )
+      if ( (this.m_daliRealSensorInstance != null) && (_compDaliRealSensorInstance != null) && (_compDaliRealSensorInstance.DaliRealSensorInstance != null) )
       {
         uint instNumCompSrc = this.m_daliRealSensorInstance.InstanceNumber;
         uint instNumCompDst = _compDaliRealSensorInstance.DaliRealSensorInstance.InstanceNumber;
@@ -138,7 +138,7 @@ namespace Dratalix.CS.DaliGwDca.Helper
           }
           else
           {
-            compareResult = -1;
+            compareResult = 0;
           }
         }
       }
@@ -148,7 +148,7 @@ namespace Dratalix.CS.DaliGwDca.Helper
     public int CompareByNameTo( ComparableDaliRealSensorInstance _compDaliRealSensorInstance )
     {
       int compareResult = -1;
-      if ( (this.m_daliRealSensorInstance != null) && (_compDaliRealSensorInstance != null) )
+      if ( (this.m_daliRealSensorInstance != null) && (_compDaliRealSensorInstance != null) && (_compDaliRealSensorInstance.DaliRealSensorInstance != null) )
       {
         // Both names come from HelperSensorsViews.DaliRealSensorInstanceName, so sorting follows
         // whatever that helper displays.
@@ -163,6 +163,10 @@ namespace Dratalix.CS.DaliGwDca.Helper
           {
             compareResult = this.CompareByInstanceNumberTo( _compDaliRealSensorInstance );
           }
+        }
+        else if ( String.IsNullOrEmpty( nameCompDst ) )
+        {
+          compareResult = this.CompareByInstanceNumberTo( _compDaliRealSensorInstance );
         }
       }
       return compareResult;
