@@ -100,7 +100,7 @@ namespace Dratalix.CS.DaliGwDca.Helper
       else
       {
         // A non-null argument of another type raises an exception instead of returning a result.
-        throw new ArgumentNullException( "_obj", "Object is not a ComparableDaliRealSensorInstanceContainer" );
+        throw new ArgumentException( "Object is not a ComparableDaliRealSensorInstanceContainer", "_obj" );
       }
     }
     // Interface IComparable - End
@@ -123,9 +123,9 @@ namespace Dratalix.CS.DaliGwDca.Helper
 
     public int CompareByInstanceNumberTo( ComparableDaliRealSensorInstanceContainer _compDaliRealSensorInstanceContainer )
     {
-      // Left at -1 when this wrapper's container or the argument is null.
+      // Left at -1 when either wrapper's container or the argument is null.
       int compareResult = -1;
-      if ( (this.m_daliRealSensorInstanceContainer != null) && (_compDaliRealSensorInstanceContainer != null) )
+      if ( (this.m_daliRealSensorInstanceContainer != null) && (_compDaliRealSensorInstanceContainer != null) && (_compDaliRealSensorInstanceContainer.DaliRealSensorInstanceContainer != null) )
       {
         uint instNumCompSrc = this.m_daliRealSensorInstanceContainer.InstanceNumber;
         uint instNumCompDst = _compDaliRealSensorInstanceContainer.DaliRealSensorInstanceContainer.InstanceNumber;
@@ -147,7 +147,7 @@ namespace Dratalix.CS.DaliGwDca.Helper
           }
           else
           {
-            compareResult = -1;
+            compareResult = 0;
           }
         }
       }
@@ -157,7 +157,7 @@ namespace Dratalix.CS.DaliGwDca.Helper
     public int CompareByNameTo( ComparableDaliRealSensorInstanceContainer _compDaliRealSensorInstanceContainer )
     {
       int compareResult = -1;
-      if ( (this.m_daliRealSensorInstanceContainer != null) && (_compDaliRealSensorInstanceContainer != null) )
+      if ( (this.m_daliRealSensorInstanceContainer != null) && (_compDaliRealSensorInstanceContainer != null) && (_compDaliRealSensorInstanceContainer.DaliRealSensorInstanceContainer != null) )
       {
         // Both names are built with this instance's m_fUseProjectedName, so the argument's own
         // flag is ignored.
@@ -174,6 +174,10 @@ namespace Dratalix.CS.DaliGwDca.Helper
           {
             compareResult = this.CompareByInstanceNumberTo( _compDaliRealSensorInstanceContainer );
           }
+        }
+        else if ( String.IsNullOrEmpty( nameCompDst ) )
+        {
+          compareResult = this.CompareByInstanceNumberTo( _compDaliRealSensorInstanceContainer );
         }
       }
       return compareResult;
