@@ -90,7 +90,7 @@ namespace Dratalix.CS.DaliGwDca.Helper
       else
       {
         // An argument of another type raises an exception instead of returning a result.
-        throw new ArgumentNullException( "_obj", "Object is not a ComparableDaliSensorChannel" );
+        throw new ArgumentException( "Object is not a ComparableDaliSensorChannel", "_obj" );
       }
     }
     // Interface IComparable - End
@@ -113,9 +113,9 @@ namespace Dratalix.CS.DaliGwDca.Helper
 
     public int CompareByInstanceNumberTo( ComparableDaliSensorChannel _compDaliSensorChannel )
     {
-      // Stays -1 when this wrapper's channel or the argument is null.
+      // Stays -1 when either wrapper's channel or the argument is null.
       int compareResult = -1;
-      if ( (this.m_daliSensorChannel != null) && (_compDaliSensorChannel != null) )
+      if ( (this.m_daliSensorChannel != null) && (_compDaliSensorChannel != null) && (_compDaliSensorChannel.DaliSensorChannel != null) )
       {
         uint instNumCompSrc = this.m_daliSensorChannel.InstanceNumber;
         uint instNumCompDst = _compDaliSensorChannel.DaliSensorChannel.InstanceNumber;
@@ -137,7 +137,7 @@ namespace Dratalix.CS.DaliGwDca.Helper
           }
           else
           {
-            compareResult = -1;
+            compareResult = 0;
           }
         }
       }
@@ -147,7 +147,7 @@ namespace Dratalix.CS.DaliGwDca.Helper
     public int CompareByNameTo( ComparableDaliSensorChannel _compDaliSensorChannel )
     {
       int compareResult = -1;
-      if ( (this.m_daliSensorChannel != null) && (_compDaliSensorChannel != null) )
+      if ( (this.m_daliSensorChannel != null) && (_compDaliSensorChannel != null) && (_compDaliSensorChannel.DaliSensorChannel != null) )
       {
         string nameCompSrc = GetNameFromDaliSensorChannel( this.m_daliSensorChannel );
         string nameCompDst = GetNameFromDaliSensorChannel( _compDaliSensorChannel.DaliSensorChannel );
@@ -160,6 +160,10 @@ namespace Dratalix.CS.DaliGwDca.Helper
           {
             compareResult = this.CompareByInstanceNumberTo( _compDaliSensorChannel );
           }
+        }
+        else if ( String.IsNullOrEmpty( nameCompDst ) )
+        {
+          compareResult = this.CompareByInstanceNumberTo( _compDaliSensorChannel );
         }
       }
       return compareResult;
