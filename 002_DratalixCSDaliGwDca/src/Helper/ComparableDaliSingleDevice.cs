@@ -90,7 +90,7 @@ namespace Dratalix.CS.DaliGwDca.Helper
       else
       {
         // Another type of argument gives an exception, not a comparison result.
-        throw new ArgumentNullException( "_obj", "Object is not a ComparableDaliSingleDevice" );
+        throw new ArgumentException( "Object is not a ComparableDaliSingleDevice", "_obj" );
       }
     }
     // Interface IComparable - End
@@ -113,9 +113,9 @@ namespace Dratalix.CS.DaliGwDca.Helper
 
     public int CompareByShortAddressTo( ComparableDaliSingleDevice _compDaliDevice )
     {
-      // Left at -1 if this wrapper has no device or the argument is null.
+      // Left at -1 if either wrapper has no device or the argument is null.
       int compareResult = -1;
-      if ( (this.m_daliDevice != null) && (_compDaliDevice != null) )
+      if ( (this.m_daliDevice != null) && (_compDaliDevice != null) && (_compDaliDevice.DaliDevice != null) )
       {
         byte shortAddrCompSrc = this.m_daliDevice.ShortAddress;
         byte shortAddrCompDst = _compDaliDevice.DaliDevice.ShortAddress;
@@ -137,7 +137,7 @@ namespace Dratalix.CS.DaliGwDca.Helper
           }
           else
           {
-            compareResult = -1;
+            compareResult = 0;
           }
         }
       }
@@ -147,7 +147,7 @@ namespace Dratalix.CS.DaliGwDca.Helper
     public int CompareByNameTo( ComparableDaliSingleDevice _compDaliDevice )
     {
       int compareResult = -1;
-      if ( (this.m_daliDevice != null) && (_compDaliDevice != null) )
+      if ( (this.m_daliDevice != null) && (_compDaliDevice != null) && (_compDaliDevice.DaliDevice != null) )
       {
         string nameCompSrc = GetNameFromDaliSingleDevice( this.m_daliDevice );
         string nameCompDst = GetNameFromDaliSingleDevice( _compDaliDevice.DaliDevice );
@@ -160,6 +160,10 @@ namespace Dratalix.CS.DaliGwDca.Helper
           {
             compareResult = this.CompareByShortAddressTo( _compDaliDevice );
           }
+        }
+        else if ( String.IsNullOrEmpty( nameCompDst ) )
+        {
+          compareResult = this.CompareByShortAddressTo( _compDaliDevice );
         }
       }
       return compareResult;
