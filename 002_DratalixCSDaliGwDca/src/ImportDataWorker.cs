@@ -134,6 +134,7 @@ namespace Dratalix.CS.DaliGwDca
 				{
 					fErrorDuringImport = true;
 					LogErrorMsg("Error while importing data");
+					liDebugMsgs.Add("Error while importing data");
 				}
 			}
 			catch (Exception ex)
@@ -143,6 +144,7 @@ namespace Dratalix.CS.DaliGwDca
 				List<string>			liMessages = CSHelper.GetListOfAllMessagesOfException(ex);
 				foreach (string sMsg in liMessages)
 					LogErrorMsg(sMsg);
+				liDebugMsgs.AddRange(liMessages);
 			}
 
 			if (!fErrorDuringImport)
@@ -153,8 +155,8 @@ namespace Dratalix.CS.DaliGwDca
 			else
 			{
 				fSuccess = false;
-				// liDebugMsgs is local and nothing is ever added to it. So LastError stays empty
-				// here even when the import fails.
+				// liDebugMsgs collects the error messages of this run. The last one becomes
+				// LastError.
 				if (liDebugMsgs.Count > 0)
 					sLastError = liDebugMsgs.ElementAt(liDebugMsgs.Count - 1);
 			}
@@ -555,6 +557,9 @@ namespace Dratalix.CS.DaliGwDca
 			ShowDebugMsg("Processing global parameters");
 			foreach (IParameterInstanceRef pir in _device.ParameterInstanceRefs)
 			{
+				if (_worker.CancellationPending)
+					return false;
+
 				if (!ProcessParameterForImport(pir, parameterBlock, false, ref liDebugMsgs))
 					fResult = false;
 
@@ -585,6 +590,9 @@ namespace Dratalix.CS.DaliGwDca
 					_worker.ReportProgress((int)nOldProgress, new ImportDataWorkerProgress( nCountModulesAll, nCountModules));
 					foreach (IParameterInstanceRef pir in mi.ParameterInstanceRefs)
 					{
+						if (_worker.CancellationPending)
+							return false;
+
 						if (!ProcessParameterForImport(pir, pb, true, ref liDebugMsgs))
 							fResult = false;
 
