@@ -169,8 +169,8 @@ namespace Dratalix.CS.DaliGwDca
         }
 
         /// <summary>
-        /// Returns true if any error was collected, not on success. Both lists are cleared first,
-        /// so earlier contents are lost. An exception is caught and recorded as an error, except
+        /// Returns true if any error was collected, not on success. The channel list is cleared first;
+        /// errors already in the error list are kept. An exception is caught and recorded as an error, except
         /// the null check, which throws to the caller.
         /// </summary>
         private static bool CreateDaliSensorChannelsFromDatabase(IDatabaseManager _databaseManager,
@@ -185,7 +185,10 @@ namespace Dratalix.CS.DaliGwDca
             }
 
             CSHelper.CreateOrClearList(ref _liDaliSensorChannels);
-            CSHelper.CreateOrClearList(ref _liErrors);
+            if (_liErrors == null)
+            {
+                _liErrors = new List<string>();
+            }
 
             bool fError = false;
 
