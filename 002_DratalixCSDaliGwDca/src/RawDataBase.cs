@@ -114,7 +114,12 @@ namespace Dratalix.CS.DaliGwDca
         {
             unchecked
             {
-                return 269 * 47 + RawData.GetHashCode();
+                int nHash = 269;
+                foreach ( byte b in RawData )
+                {
+                    nHash = nHash * 47 + b;
+                }
+                return nHash;
             }
         }
 
