@@ -906,7 +906,8 @@ namespace Dratalix.CS.DaliGwDca.Views
 
 		/// <summary>
 		/// Reacts to every gateway function call: while one is active all buttons are disabled, and
-		/// when it ends they are asked to enable again, still subject to the search gate. Only
+		/// when it ends they are asked to enable again if DALI sensors are enabled, still
+		/// subject to the search gate. Only
 		/// events that name a DALI system and have function type 209 are examined further; their
 		/// FunctionId is read as a commissioning function id, and when ResetDaliControlDevices
 		/// finishes both lists are reloaded.
@@ -923,7 +924,7 @@ namespace Dratalix.CS.DaliGwDca.Views
 			var sDebugMsg = "FunctionCallIsActiveChanged - IsActive = " + e.IsActive;
 			LogDebugMsg(sDebugMsg);
 				
-			EnableUiControls(!e.IsActive);
+			EnableUiControls(!e.IsActive && AreDaliSensorsEnabled());
 			
 			if (e.DaliSystem != null && e.FunctionType == 209)
 			{
