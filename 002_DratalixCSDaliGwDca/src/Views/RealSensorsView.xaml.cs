@@ -188,9 +188,9 @@ namespace Dratalix.CS.DaliGwDca.Views
     public void EndUpdate ()
     {
       // The counter never goes below zero: EndUpdate without a matching BeginUpdate does nothing.
-      if (IsUpdating ())
+      lock (m_lockObject)
       {
-        lock (m_lockObject)
+        if (m_nUpdateCounter > 0)
         {
           m_nUpdateCounter--;
         }
@@ -220,6 +220,7 @@ namespace Dratalix.CS.DaliGwDca.Views
       m_eDaliSystem           = m_daliRealSensorManager.DaliSystem;
 
       IGatewayFunctions   gatewayFunctions = _deviceCommunication.GatewayFunctions;
+      UnregisterEventHandler ();
       m_gatewayFunctionsDaliSystem = gatewayFunctions.GetDaliSystem (m_eDaliSystem);
 
       InitControls ();
@@ -246,21 +247,25 @@ namespace Dratalix.CS.DaliGwDca.Views
           if ("cmiRealSensorIdentifyStart".Equals (menuItem.Name))
           {
             m_cmiRealSensorIdentifyStart = menuItem;
+            m_cmiRealSensorIdentifyStart.Click -=  OnMenuItemRealSensorIdentifyStart_Click;
             m_cmiRealSensorIdentifyStart.Click +=  OnMenuItemRealSensorIdentifyStart_Click;
           }
           else if ("cmiRealSensorIdentifyStop".Equals (menuItem.Name))
           {
             m_cmiRealSensorIdentifyStop = menuItem;
+            m_cmiRealSensorIdentifyStop.Click -=  OnMenuItemRealSensorIdentifyStop_Click;
             m_cmiRealSensorIdentifyStop.Click +=  OnMenuItemRealSensorIdentifyStop_Click;
           }
           else if ("cmiRealSensorEdit".Equals (menuItem.Name))
           {
             m_cmiRealSensorEdit = menuItem;
+            m_cmiRealSensorEdit.Click -=  OnMenuItemRealSensorEdit_Click;
             m_cmiRealSensorEdit.Click +=  OnMenuItemRealSensorEdit_Click;
           }
           else if ("cmiRealSensorDelete".Equals (menuItem.Name))
           {
             m_cmiRealSensorDelete = menuItem;
+            m_cmiRealSensorDelete.Click -=  OnMenuItemRealSensorDelete_Click;
             m_cmiRealSensorDelete.Click +=  OnMenuItemRealSensorDelete_Click;
           }
           else
@@ -293,8 +298,11 @@ namespace Dratalix.CS.DaliGwDca.Views
       tvRealSensors.SelectedItemChanged -= OnTvSensors_SelectedItemChanged;
       tvRealSensors.SelectionChanged    -= OnTvSensors_SelectionChanged;
 
-      m_gatewayFunctionsDaliSystem.FunctionCallIsActiveChanged        -= OnGatewayFunctionsDaliSystem_FunctionCallIsActiveChanged;
-      m_gatewayFunctionsDaliSystem.FunctionSequenceIsActiveChanged    -= OnGatewayFunctionsDaliSystem_FunctionSequenceIsActiveChanged;
+      if (m_gatewayFunctionsDaliSystem != null)
+      {
+        m_gatewayFunctionsDaliSystem.FunctionCallIsActiveChanged        -= OnGatewayFunctionsDaliSystem_FunctionCallIsActiveChanged;
+        m_gatewayFunctionsDaliSystem.FunctionSequenceIsActiveChanged    -= OnGatewayFunctionsDaliSystem_FunctionSequenceIsActiveChanged;
+      }
     } // UnregisterEventHandler ()
 
 
