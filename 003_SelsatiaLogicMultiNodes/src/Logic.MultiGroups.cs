@@ -54,7 +54,7 @@ namespace Selsatia.Logic.MultiNodes {
             }
 
             for (int i = 0; i < GroupCount; i++) {
-                if (Groups[i].HasValue) {
+                if (Groups[i].HasValue && !String.IsNullOrWhiteSpace(Groups[i].Value)) {
                     JObject groupObject = JObject.Parse(Groups[i].Value);
                     array.Add(new JObject(groupObject));
 
