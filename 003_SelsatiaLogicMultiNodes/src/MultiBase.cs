@@ -97,6 +97,9 @@ namespace Selsatia.Logic.MultiNodes {
                             }
                         }
                         expression = expression.Substring(0, expression.IndexOf(":"));
+                        if (expression.Length == 0) {
+                            return false;
+                        }
                     }
 
                     if (char.ToUpperInvariant(expression[0]) == 'A') {
