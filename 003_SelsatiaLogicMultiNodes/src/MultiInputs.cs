@@ -144,7 +144,12 @@ namespace Selsatia.Logic.MultiNodes
                          var idx = i;
                          Inputs[i].ValueSet += (s, e) =>
                          {
+                              datapointService.UnregisterEvent(ValueObjects[idx]);
+                              ValueObjects[idx].ValueSet -= ValueObjectValueSet;
                               ValueObjects[idx] = DatapointHelpers.CreateValueObjectFromDatapoint(context, Inputs[idx], "Output");
+                              ValueObjects[idx].ValueSet += ValueObjectValueSet;
+                              if (Inputs[idx].HasValue)
+                                   datapointService.RegisterEvent(Inputs[idx].Value.Address, ValueObjects[idx]);
                          };
 
                          datapointService.RegisterEvent(Inputs[i].Value.Address, ValueObjects[i]);
