@@ -203,6 +203,10 @@ namespace Selsatia.Logic.MultiNodes
                     {
                         portType = "DWORD";
                     }
+                    else if (value is int)
+                    {
+                        portType = "INTEGER";
+                    }
                     else if (value is long)
                     {
                         portType = "INT64";
@@ -370,6 +374,7 @@ namespace Selsatia.Logic.MultiNodes
                         {
                             var timeSpanValue = (TimeSpan)value;
                             result = FormatValue(timeSpanValue, unit, out icon, out color);
+                            realValue = timeSpanValue;
                         }
                         else if (value is string)
                         {
@@ -796,6 +801,7 @@ namespace Selsatia.Logic.MultiNodes
                     { "update", update }
                 };
 
+                badgeCounter = (int?)config["badge"]?["count"] ?? -1;
                 if(update)
                 {
                     var data = this.GetUiData(configuration, out badgeCounter);
@@ -957,7 +963,7 @@ namespace Selsatia.Logic.MultiNodes
                         // C - category nb, G - group nb, V - value nb
                         // C1:G1:V1;C2:G2:V2;C3:G3:V3
                         JObject previewValue = null;
-                        var regex = new Regex(@"(?:C(?'C'\d+)?:)?(?:G(?'G'\d+)?:)?(?'V'\d+)");
+                        var regex = new Regex(@"(?:C(?'C'\d+)?:)?(?:G(?'G'\d+)?:)?V?(?'V'\d+)");
                         var match = regex.Match(p);
                         if (match.Success)
                         {
