@@ -103,8 +103,9 @@ namespace Dratalix.CS.DaliGwDca
         public List<IDaliRealDevice> GetDaliRealDevices()
         {
             List<IDaliRealDevice> liDaliDevices = new List<IDaliRealDevice>();
-            foreach (IDaliRealDevice daliDevice in m_dicDaliDevicesCache.Values)
+            foreach (IDaliBaseDevice baseDevice in m_dicDaliDevicesCache.Values)
             {
+                IDaliRealDevice daliDevice = baseDevice as IDaliRealDevice;
                 if (daliDevice != null)
                 {
                     liDaliDevices.Add(daliDevice);
@@ -116,8 +117,9 @@ namespace Dratalix.CS.DaliGwDca
         public List<IDaliVirtualDevice> GetDaliVirtualDevices()
         {
             List<IDaliVirtualDevice> liDaliDevices = new List<IDaliVirtualDevice>();
-            foreach (IDaliVirtualDevice daliDevice in m_dicDaliDevicesCache.Values)
+            foreach (IDaliBaseDevice baseDevice in m_dicDaliDevicesCache.Values)
             {
+                IDaliVirtualDevice daliDevice = baseDevice as IDaliVirtualDevice;
                 if (daliDevice != null)
                 {
                     liDaliDevices.Add(daliDevice);
