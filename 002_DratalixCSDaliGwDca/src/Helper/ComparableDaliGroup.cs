@@ -88,7 +88,7 @@ namespace Dratalix.CS.DaliGwDca.Helper
       else
       {
         // An argument of another type raises an exception instead of returning a result.
-        throw new ArgumentNullException( "_obj", "Object is not a ComparableDaliGroup" );
+        throw new ArgumentException( "Object is not a ComparableDaliGroup", "_obj" );
       }
     }
     // Interface IComparable - End
@@ -111,9 +111,9 @@ namespace Dratalix.CS.DaliGwDca.Helper
 
     public int CompareByInstanceNumberTo( ComparableDaliGroup _compDaliGroup )
     {
-      // Stays -1 when this wrapper's group or the argument is null.
+      // Stays -1 when either wrapper's group or the argument is null.
       int compareResult = -1;
-      if ( (this.m_daliGroup != null) && (_compDaliGroup != null) )
+      if ( (this.m_daliGroup != null) && (_compDaliGroup != null) && (_compDaliGroup.DaliGroup != null) )
       {
         uint instNumCompSrc = this.m_daliGroup.InstanceNumber;
         uint instNumCompDst = _compDaliGroup.DaliGroup.InstanceNumber;
@@ -135,7 +135,7 @@ namespace Dratalix.CS.DaliGwDca.Helper
           }
           else
           {
-            compareResult = -1;
+            compareResult = 0;
           }
         }
       }
@@ -145,7 +145,7 @@ namespace Dratalix.CS.DaliGwDca.Helper
     public int CompareByNameTo( ComparableDaliGroup _compDaliGroup )
     {
       int compareResult = -1;
-      if ( (this.m_daliGroup != null) && (_compDaliGroup != null) )
+      if ( (this.m_daliGroup != null) && (_compDaliGroup != null) && (_compDaliGroup.DaliGroup != null) )
       {
         string nameCompSrc = GetNameFromDaliGroup( this.m_daliGroup );
         string nameCompDst = GetNameFromDaliGroup( _compDaliGroup.DaliGroup );
@@ -158,6 +158,10 @@ namespace Dratalix.CS.DaliGwDca.Helper
           {
             compareResult = this.CompareByInstanceNumberTo( _compDaliGroup );
           }
+        }
+        else if ( String.IsNullOrEmpty( nameCompDst ) )
+        {
+          compareResult = this.CompareByInstanceNumberTo( _compDaliGroup );
         }
       }
       return compareResult;
