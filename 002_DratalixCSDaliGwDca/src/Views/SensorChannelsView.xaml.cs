@@ -191,9 +191,9 @@ namespace Dratalix.CS.DaliGwDca.Views
         {
             // The counter never goes below zero, so an EndUpdate with no matching BeginUpdate does
             // nothing.
-            if (IsUpdating())
+            lock (m_lockObject)
             {
-                lock (m_lockObject)
+                if (m_nUpdateCounter > 0)
                 {
                     m_nUpdateCounter--;
                 }

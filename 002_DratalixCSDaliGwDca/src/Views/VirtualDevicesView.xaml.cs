@@ -98,9 +98,9 @@ namespace Dratalix.CS.DaliGwDca.Views
         {
             // The counter never goes below zero. An EndUpdate without a matching BeginUpdate is
             // ignored.
-            if (IsUpdating())
+            lock (m_lockObject)
             {
-                lock (m_lockObject)
+                if (m_nUpdateCounter > 0)
                 {
                     --m_nUpdateCounter;
                 }
