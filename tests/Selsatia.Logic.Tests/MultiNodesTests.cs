@@ -49,6 +49,8 @@ namespace Selsatia.Logic.Tests
             var visu = Visu(context, "1/1/1")["visu"];
             Assert.Contains("<legend>Living</legend>", (string)visu["detail"]);
             Assert.Contains(">1</span>", (string)visu["badge"]);
+            Assert.True(node.Badge.Value);                  // the first, full render sets the badge outputs too
+            Assert.Equal(1, node.BadgeCounter.Value);
         }
 
         [Fact]
@@ -124,6 +126,7 @@ namespace Selsatia.Logic.Tests
             node.Names[0].Value = "Ground floor";
             node.Names[1].Value = "Upstairs";
             node.VisuDataPoint.Value = new DataPoint("1/1/2", "STRING", DataPointAccess.Write);
+            node.Preview.Value = "C2:V1";
             node.Execute();
 
             var categories = (JArray)JObject.Parse(node.Output.Value)["categories"];
@@ -131,6 +134,7 @@ namespace Selsatia.Logic.Tests
             var detail = (string)Visu(context, "1/1/2")["visu"]["detail"];
             Assert.Contains("Upstairs</div>", detail);
             Assert.Equal(2, detail.Split(new[] { "<fieldset" }, StringSplitOptions.None).Length - 1);
+            Assert.Contains(">2</span>", (string)Visu(context, "1/1/2")["visu"]["small"]);
         }
 
         [Fact]
@@ -162,6 +166,8 @@ namespace Selsatia.Logic.Tests
             Assert.Equal("22.25 °C", (string)values[0]["value"]);
             Assert.Equal(JTokenType.Null, values[1]["value"].Type);
 
+            node.Inputs[0].Value = new DataPoint("2/1/3", "TEMPERATURE", DataPointAccess.Read | DataPointAccess.Write);   // moved to another datapoint
+            context.DataPoints.SetValue("2/1/3", 18.5);
             context.DataPoints.SetValue("2/1/2", true);
             context.Scheduler.RunDueActions(DateTime.UtcNow.AddSeconds(2));
             var due = context.Scheduler.Pending.Single().DueUtc;
@@ -169,6 +175,7 @@ namespace Selsatia.Logic.Tests
             context.Scheduler.RunDueActions(DateTime.UtcNow);
 
             Assert.Equal("1", (string)JObject.Parse(node.Output.Value)["group"]["values"][1]["value"]);
+            Assert.Equal("18.5 °C", (string)JObject.Parse(node.Output.Value)["group"]["values"][0]["value"]);
         }
 
         [Fact]
