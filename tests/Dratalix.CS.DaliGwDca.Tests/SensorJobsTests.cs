@@ -107,6 +107,17 @@ namespace Dratalix.CS.DaliGwDca.Tests
         }
 
         [Fact]
+        public void ASavedAssignmentToAMissingInstanceResetsTheWholeChannel()
+        {
+            gw[400105] = 0x0503L;                                         // slot 2 holds instance 3 of SA 5, which SA 5 lacks
+            var m = Load();
+
+            Assert.Null(m.Channel(1).GetDaliRealSensorInstanceContainer(1).AssignedSensorInstance);
+            Assert.False(m.Sensor(5).GetDaliRealSensorInstance(1).IsAssigned);
+            Assert.False(m.Sensor(5).HasAssignedRealSensorInstance);
+        }
+
+        [Fact]
         public void AnInstanceIsAssignedToASlotAndStoredAtOnce()
         {
             var m = Load();
