@@ -261,6 +261,18 @@ namespace Dratalix.CS.DaliGwDca.Tests
             Assert.Null(m.Ecg(5));
         }
 
+        [Fact]
+        public void AnEcgThatReportsAnUnknownDeviceTypeDoesNotStopTheSearch()
+        {
+            var line = gw.Gateway.Lines[0].Ecgs;
+            line.Add(Ecg(0x010101, EnumDaliDeviceType.DT6_LED_LampControlGear, 0, 1));
+            line.Add(new global::Knx.Ets.Sdk.Network.DaliEcg(0x020202, new byte[] { (byte)EnumDaliDeviceType.DT6_LED_LampControlGear, 50 }, new byte[2], 2));
+            var m = Load();
+
+            Assert.Null(Search(m).Error);
+            Assert.Equal(0x010101u, m.Ecg(1).LongAddress);
+        }
+
         /// <summary>The ECGs of the project, on the gateway's line 1 at the given short addresses.</summary>
         private global::Knx.Ets.Sdk.Network.DaliLine LineWithTheProjectsEcgs(byte _bSa1, byte _bSa2, byte _bSa5)
         {
