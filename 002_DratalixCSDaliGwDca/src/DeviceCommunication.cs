@@ -898,11 +898,11 @@ namespace Dratalix.CS.DaliGwDca
                         ShowDebugMsgDeviceManagementInfo(devMgmnt);
 
                         LogDebugMsg(sDaliSystemPrefix + "Check project device ids...");
-                        var tmp = databaseManager.DeviceParameters.GetDaliSystem(eDaliSystem).ProjectDeviceId;
+                        var lProjectDeviceId = databaseManager.DeviceParameters.GetDaliSystem(eDaliSystem).ProjectDeviceId;
                         // The project device id check runs before the idle check and the lock, so
                         // a foreign project id stops the operation without locking the DALI
                         // system.
-                        GatewayFunctions.GetDaliSystem(eDaliSystem).CheckProjectDeviceIds(devMgmnt, tmp);
+                        GatewayFunctions.GetDaliSystem(eDaliSystem).CheckProjectDeviceIds(devMgmnt, lProjectDeviceId);
 
                         bool tryLock = false;
                         try
@@ -1227,8 +1227,8 @@ namespace Dratalix.CS.DaliGwDca
                         ShowDebugMsgDeviceManagementInfo(devMgmnt);
 
                         LogDebugMsg(sDaliSystemPrefix + "Check project device ids...");
-                        var tmp = databaseManager.DeviceParameters.GetDaliSystem(eDaliSystem).ProjectDeviceId;
-                        GatewayFunctions.GetDaliSystem(eDaliSystem).CheckProjectDeviceIds(devMgmnt, tmp);
+                        var lProjectDeviceId = databaseManager.DeviceParameters.GetDaliSystem(eDaliSystem).ProjectDeviceId;
+                        GatewayFunctions.GetDaliSystem(eDaliSystem).CheckProjectDeviceIds(devMgmnt, lProjectDeviceId);
 
                         bool tryLock = false;
                         try

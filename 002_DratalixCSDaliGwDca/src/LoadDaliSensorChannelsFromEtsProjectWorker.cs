@@ -80,8 +80,7 @@ namespace Dratalix.CS.DaliGwDca
             {
                 LogDebugMsg(msgPrefix + "Do work");
 
-                // Fehler
-                bool fError = false;
+                bool fSuccess = false;
                 string sLastError = string.Empty;
                 var liErrorStrings = new List<string>();
 
@@ -93,11 +92,10 @@ namespace Dratalix.CS.DaliGwDca
 
                 var liDaliSensorChannels = new List<IDaliSensorChannel>();
                 // The helper returns true when errors occurred. This branch is therefore the
-                // error-free path, and fError becomes true here, which is what the result then
-                // reports as Success.
+                // error-free path.
                 if (!CreateDaliSensorChannelsFromDatabase(databaseManager, eDaliSystem, worker, ref liDaliSensorChannels, ref liErrorStrings))
                 {
-                    fError = true;
+                    fSuccess = true;
 
                     string sLogMsg = string.Empty;
 
@@ -141,7 +139,7 @@ namespace Dratalix.CS.DaliGwDca
                 LogDebugMsg(msgPrefix + "Work done");
 
                 e.Result = new LoadDaliSensorChannelsFromEtsProjectWorkerResult(eDaliSystem,
-                                                                                fError,
+                                                                                fSuccess,
                                                                                 liDaliSensorChannels,
                                                                                 sLastError);
             }
