@@ -380,10 +380,8 @@ namespace Dratalix.CS.DaliGwDca.Views
             tviItem.Tag = tet;
 
             bool fDoRotate = false;
-            bool fIsSupervised;
-            // The out value is named fIsSupervised here, but it is passed on as the view-box
-            // rotate flag. UpdateTreeViewItemState reads the same out parameter as fDoRotate.
-            Viewbox vbSensorState = HelperSensorsViews.GetViewboxFromSensorStates(this, _sensorChannel.AssignmentState, out fIsSupervised);
+            bool fViewboxDoRotate;
+            Viewbox vbSensorState = HelperSensorsViews.GetViewboxFromSensorStates(this, _sensorChannel.AssignmentState, out fViewboxDoRotate);
 
 
             // Channel names are editable in place. Edits come back through
@@ -391,7 +389,7 @@ namespace Dratalix.CS.DaliGwDca.Views
             bool fIsEditableNodeText = true;
 
             IComparableCustomTreeViewItemObject cmtviIoSensorChannel = CreateCustomTreeViewItemObject(imgSensorChannel, sNodeText, fIsEditableNodeText, null, fDoRotate, sNodeAddress, sNodeType, sNodeTypeToolTip,
-                vbSensorState, fIsSupervised, string.Empty, comparableSensorChannel, _sensorChannel);
+                vbSensorState, fViewboxDoRotate, string.Empty, comparableSensorChannel, _sensorChannel);
             // This subscription is how an in-place rename reaches the manager. Without it, edited
             // names would change only on screen.
             cmtviIoSensorChannel.PropertyChanged += OnCustomTreeViewItemObject_PropertyChanged;
@@ -431,8 +429,8 @@ namespace Dratalix.CS.DaliGwDca.Views
             string sNodeType = CreateDisplayTypeForRealSensorInstanceContainer(_realSensorInstanceContainer);
             string sNodeTypeToolTip = CreateDisplayTypeToolTipForRealSensorInstanceContainer(_realSensorInstanceContainer);
 
-            bool fIsSupervised;
-            Viewbox vbSensorState = HelperSensorsViews.GetViewboxFromSensorStates(this, _realSensorInstanceContainer.AssignmentState, out fIsSupervised);
+            bool fViewboxDoRotate;
+            Viewbox vbSensorState = HelperSensorsViews.GetViewboxFromSensorStates(this, _realSensorInstanceContainer.AssignmentState, out fViewboxDoRotate);
             // The comparable object takes UseProjectedName at creation time, so changing
             // UseProjectedName affects sorting only after the view is reloaded.
             ComparableDaliRealSensorInstanceContainer comparableInstanceContainer = new ComparableDaliRealSensorInstanceContainer(_realSensorInstanceContainer, UseProjectedName);
@@ -441,7 +439,7 @@ namespace Dratalix.CS.DaliGwDca.Views
             string _sOptionalNodeText = string.Empty;
             IComparableCustomTreeViewItemObject cmtviIoRealSensorInstanceContainer = CreateCustomTreeViewItemObject(
                 imgDaliRealSensorInstanceContainer, sNodeText, fIsEditableNodeText, null, fDoRotate, sNodeAddress, sNodeType, sNodeTypeToolTip,
-                vbSensorState, fIsSupervised, _sOptionalNodeText, comparableInstanceContainer , _realSensorInstanceContainer);
+                vbSensorState, fViewboxDoRotate, _sOptionalNodeText, comparableInstanceContainer , _realSensorInstanceContainer);
             cmtviIoRealSensorInstanceContainer.PropertyChanged += OnCustomTreeViewItemObject_PropertyChanged;
             tviItem.Header = cmtviIoRealSensorInstanceContainer;
 
