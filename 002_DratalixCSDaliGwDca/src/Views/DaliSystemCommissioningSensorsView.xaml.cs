@@ -908,7 +908,7 @@ namespace Dratalix.CS.DaliGwDca.Views
 		/// Reacts to every gateway function call: while one is active all buttons are disabled, and
 		/// when it ends they are asked to enable again if DALI sensors are enabled, still
 		/// subject to the search gate. Only
-		/// events that name a DALI system and have function type 209 are examined further; their
+		/// events that name a DALI system and have function type DaliSystemDaliCommissioning are examined further; their
 		/// FunctionId is read as a commissioning function id, and when ResetDaliControlDevices
 		/// finishes both lists are reloaded.
 		/// </summary>
@@ -926,7 +926,7 @@ namespace Dratalix.CS.DaliGwDca.Views
 				
 			EnableUiControls(!e.IsActive && AreDaliSensorsEnabled());
 			
-			if (e.DaliSystem != null && e.FunctionType == 209)
+			if (e.DaliSystem != null && e.FunctionType == (int)EnumGatewayFunctionType.DaliSystemDaliCommissioning)
 			{
 				var eFunctionIdDaliCommissioning = (EnumDaliSystemFunctionIdDaliCommissioning)e.FunctionId;
 

@@ -1159,7 +1159,7 @@ namespace Dratalix.CS.DaliGwDca.Views
       // left to the sequence-end handler, so a single call ending does not stop the blinking
       // state.
       if (e.FunctionType == (int)EnumGatewayFunctionType.DaliSystemDaliTest && 
-          e.FunctionId == 80 && e.IsActive)
+          e.FunctionId == (int)EnumDaliSystemFunctionIdDaliTest.IdentifySelectedDaliRealSensors && e.IsActive)
       {
         m_fIdentifyingOfSelectedDaliRealSensorsIsActive = true;
       }
@@ -1182,7 +1182,7 @@ namespace Dratalix.CS.DaliGwDca.Views
       // Identifying ends when the whole function sequence reports inactive; then the flag is
       // cleared and every blink is stopped, whichever path started it.
       if (e.FunctionType == (int)EnumGatewayFunctionType.DaliSystemDaliTest && 
-          e.FunctionId == 80)
+          e.FunctionId == (int)EnumDaliSystemFunctionIdDaliTest.IdentifySelectedDaliRealSensors)
       {
         bool  fIsActive = e.IsActive;
         if (!fIsActive)
