@@ -1260,8 +1260,8 @@ namespace Dratalix.CS.DaliGwDca.Views
 
 		/// <summary>
 		/// The flag is set before the enable gates run, because those gates read it: with false the
-		/// buttons may enable again, with true they stay off. The function-call event with type 209
-		/// and id 9 is then raised through the gateway functions object of this DALI system.
+		/// buttons may enable again, with true they stay off. The function-call event with type
+		/// DaliSystemDaliCommissioning and id SearchDaliControlDevices is then raised through the gateway functions object of this DALI system.
 		/// </summary>
 		private void SetEnabledStateOfRealSensorsSearchAffectedControlsAndFireEventFunctionCallIsActiveChanged(Boolean _fFunctionIsActive)
 		{
@@ -1269,7 +1269,7 @@ namespace Dratalix.CS.DaliGwDca.Views
 
 			SetEnabledStateOfRealSensorsSearchAffectedControls(!_fFunctionIsActive);
 
-			FireEventFunctionCallIsActiveChanged(209, 9, _fFunctionIsActive);
+			FireEventFunctionCallIsActiveChanged((int)EnumGatewayFunctionType.DaliSystemDaliCommissioning, (int)EnumDaliSystemFunctionIdDaliCommissioning.SearchDaliControlDevices, _fFunctionIsActive);
 		}
 
 		private void ShowBtnSearchDevices()
