@@ -136,7 +136,6 @@ namespace Dratalix.CS.DaliGwDca
             int iNoSupported = GetNumberOfSupportedSensorInstances();
 
             EnumDaliSensorAssignmentState eAssigneState = EnumDaliSensorAssignmentState.dasAssigned;
-            // If assigned instances outnumber supported ones the state is still assigned.
             if (iNoAssigned == 0)
             { eAssigneState = EnumDaliSensorAssignmentState.dasNotAssigned; }
             else if (iNoAssigned < iNoSupported)
