@@ -118,10 +118,10 @@ namespace Dratalix.CS.DaliGwDca.Data.Persister {
       }
       else if (info != null)
       {
+        // When overriding is off and the entry exists, the existing entry is kept and returned.
         return info;
       }
       
-      // When overriding is off and the entry exists, the existing entry is kept and returned.
       return m_project.AddinData.Add(_dataEntry.Name, _dataEntry.Data);      
     }    
     #endregion
