@@ -3,7 +3,7 @@ using System.Collections.Generic;
 namespace Dratalix.CS.DaliGwDca
 {
     /// <summary>
-    /// Immutable outcome of one run. Success holds the worker's fError flag, and DaliSensorChannels
+    /// Immutable outcome of one run. Success holds the worker's fSuccess flag, and DaliSensorChannels
     /// is the worker's own list instance, not a copy.
     /// </summary>
     public class LoadDaliSensorChannelsFromEtsProjectWorkerResult
