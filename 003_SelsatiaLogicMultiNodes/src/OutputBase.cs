@@ -801,11 +801,14 @@ namespace Selsatia.Logic.MultiNodes
                     { "update", update }
                 };
 
-                badgeCounter = (int?)config["badge"]?["count"] ?? -1;
                 if(update)
                 {
                     var data = this.GetUiData(configuration, out badgeCounter);
                     visuObject.Add("data", data);
+                }
+                else
+                {
+                    badgeCounter = (int?)config["badge"]?["count"] ?? -1;
                 }
 
                 return visuObject.ToString();
